@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AIDataManager : CynoFen.StaticBase<int, AIData, AIDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AIModeDataManager : CynoFen.StaticBase<int, AIModeData, AIModeDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AccessoryDataManager : CynoFen.StaticBase<string, AccessoryData, AccessoryDataManager>
+	{
+
+	}
+}

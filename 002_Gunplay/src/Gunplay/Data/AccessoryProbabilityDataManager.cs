@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AccessoryProbabilityDataManager : CynoFen.StaticBase<string, AccessoryProbabilityData, AccessoryProbabilityDataManager>
+	{
+
+	}
+}

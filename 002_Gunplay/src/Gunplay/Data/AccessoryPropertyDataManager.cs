@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AccessoryPropertyDataManager : CynoFen.StaticBase<string, AccessoryPropertyData, AccessoryPropertyDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class ActivityStageDataManger : CynoFen.StaticBase<string, ActivityStageData, ActivityStageDataManger>
+	{
+
+	}
+}

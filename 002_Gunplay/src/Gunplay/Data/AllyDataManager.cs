@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class AllyDataManager : CynoFen.StaticBase<int, AllyData, AllyDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class BattlefieldCGData : CGData
+	{
+        public string BattlefieldID { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class BattlefieldEffectDataManager : CynoFen.StaticBase<string, BattlefieldEffectData, BattlefieldEffectDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class BattlefieldGoodsDataManager : CynoFen.StaticBase<string, BattlefieldGoodsData, BattlefieldGoodsDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class BattlefieldPromptMessageDataManager : CynoFen.StaticBase<string, BattlefieldPromptMessageData, BattlefieldPromptMessageDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class CampTaskDataManager : CynoFen.StaticBase<string, CampTaskData, CampTaskDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class CharDataManager : CynoFen.StaticBase<int, CharData, CharDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class EffectDataManager : CynoFen.StaticBase<int, EffectData, EffectDataManager>
+	{
+
+	}
+}

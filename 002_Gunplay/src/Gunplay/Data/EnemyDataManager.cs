@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class EnemyDataManager : CynoFen.StaticBase<int, EnemyData, EnemyDataManager>
+	{
+
+	}
+}

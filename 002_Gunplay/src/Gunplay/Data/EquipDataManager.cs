@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class EquipDataManager : CynoFen.StaticBase<int, EquipData, EquipDataManager>
+	{
+
+	}
+}

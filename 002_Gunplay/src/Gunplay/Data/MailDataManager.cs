@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class MailDataManager : CynoFen.StaticBase<int, MailData, MailDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class PersonalTaskDataManager : CynoFen.StaticBase<string, PersonalTaskData, PersonalTaskDataManager>
+	{
+
+	}
+}

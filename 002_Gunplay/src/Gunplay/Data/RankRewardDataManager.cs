@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class RankRewardDataManager : CynoFen.StaticBase<int, RankRewardData, RankRewardDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class RewardDataManager : CynoFen.StaticBase<string, RewardData, RewardDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class SkillDataManager : CynoFen.StaticBase<int, SkillData, SkillDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class SpecialStageMessageDataManager : CynoFen.StaticBase<int, SpecialStageMessageData, SpecialStageMessageDataManager>
+	{
+
+	}
+}

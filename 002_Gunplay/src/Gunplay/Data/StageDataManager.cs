@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class StageDataManager : CynoFen.StaticBase<int, StageData, StageDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Gunplay.Data
+{
+	public class StageRandomBuffDataManager : CynoFen.StaticBase<string, StageRandomBuffData, StageRandomBuffDataManager>
+	{
+
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Gunplay.Game
+{
+    public class HitEffectManager : CharacterCacheObjectManager<ParticleSystemExtension>
+    {
+
+    }
+
+}

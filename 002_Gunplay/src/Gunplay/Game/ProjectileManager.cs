@@ -1,0 +1,11 @@
+using UnityEngine;
+using CynoFen;
+
+namespace Gunplay.Game
+{
+	public class ProjectileManager : CharacterCacheObjectManager<ProjectileController>
+	{
+
+	}
+
+}

@@ -1,0 +1,10 @@
+using Gunplay.Data;
+using UnityEngine;
+
+namespace Gunplay.Game
+{
+    public class SkillAOECacheManager : CharacterCacheObjectManager<ParticleSystemExtension>
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using Gunplay.Data;
+using UnityEngine;
+
+namespace Gunplay.Game
+{
+    public class SkillCastCacheManager : CharacterCacheObjectManager<ParticleSystemExtension>
+    {
+    }
+}

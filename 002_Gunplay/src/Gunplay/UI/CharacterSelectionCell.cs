@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Gunplay.UI
+{
+    public class CharacterSelectionCell : MonoBehaviour
+    {
+        public Transform ArrowAnchor;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;using UnityEngine.UI;
+
+public class ImageNS : Image
+{
+    
+    [HideInInspector]
+    public bool hideForNS;
+
+    void Awake()
+    {
+        if (hideForNS) {
+            enabled = true;
+        } else {
+            enabled = false;
+        }
+    }
+}

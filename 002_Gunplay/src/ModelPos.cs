@@ -1,0 +1,9 @@
+/// <summary>
+/// Positions on a model chosen by name: root, muzzle, chest, head.
+/// </summary>
+public enum ModelPos {
+    Root,
+    Muzzle,
+    Chest,
+    Head
+}

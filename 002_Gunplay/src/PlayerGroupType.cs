@@ -1,0 +1,11 @@
+/// <summary>
+/// Four player groups, numbered 1 to 4, with None at 0.
+/// </summary>
+public enum PlayerGroupType
+{
+    None,
+    Group_1,
+    Group_2,
+    Group_3,
+    Group_4,
+}

@@ -1,0 +1,9 @@
+namespace TrueSync.Physics2D
+{
+    internal enum TriangulationMode
+    {
+        Unconstrained,
+        Constrained,
+        Polygon,
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TutorialParams : MonoBehaviour
+{
+    public bool useMask;
+    public float fixedHeight;
+}

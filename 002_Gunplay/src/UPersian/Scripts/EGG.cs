@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace UPersian.Scripts
+{
+    [ExecuteInEditMode]
+    public class EGG : MonoBehaviour
+    {
+    }
+}
