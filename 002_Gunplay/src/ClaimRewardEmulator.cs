@@ -16,7 +16,7 @@ public class ClaimRewardEmulator : ServiceEmulator {
 
 		ClaimRewardProcessor processor = null;
 		switch (request.Type) {
-			case DataTransferObject.ClaimType.PERSONAL_TASK_TABLE:
+			case DataTransferObject.ClaimType.PERSONAL_TASK:
 				processor = new ClaimPersonalTaskRewardProcessor();
 				break;
 			default:

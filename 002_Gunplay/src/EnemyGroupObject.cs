@@ -8,6 +8,7 @@ using EvtaRio.Library;
 using Gunplay.Game;
 using Gunplay.UI;
 using Gunplay.DataTransferObject;
+using EquipData = Gunplay.DataTransferObject.EquipData;
 
 //TransForm資訊：敵人群組物件 EnemyGroupObject
 public class EnemyGroupObject : MonoBehaviour

@@ -1,9 +1,9 @@
-using DatabaseService;
 using MasterWebApplication.Helpers;
 using MasterWebApplication.Models.DatabaseStructure;
 using Gunplay.DataTransferObject;
 
 using DataTransferObject = Gunplay.DataTransferObject;
+using WearingData = MasterWebApplication.Models.DatabaseStructure.WearingData;
 
 public class EquipEmulator : ServiceEmulator {
 	public EquipEmulator() {

@@ -1,4 +1,3 @@
-using DatabaseService;
 using Gunplay.Data;
 using Gunplay.DataTransferObject;
 using MasterWebApplication.Helpers;

@@ -11,15 +11,10 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Gunplay.Character;
-using Gunplay.Context;
 using Gunplay.Data;
 using Gunplay.Feature;
 using Gunplay.Game;
-using Gunplay.Helper;
-using Gunplay.Logic;
-using Gunplay.Service;
 using Gunplay.UI;
-using Gunplay.UI.Widget;
 using TrueSync;
 using UnityEngine;
 

@@ -6,6 +6,7 @@ using MasterWebApplication.Helpers;
 using MasterWebApplication.Models.DatabaseStructure;
 using MasterWebApplication.Models.GameDataStructure.CustomStructure;
 using AccessoryProductionData = MasterWebApplication.Models.DatabaseStructure.AccessoryProductionData;
+using GenerativeProperty = MasterWebApplication.Models.DatabaseStructure.GenerativeProperty;
 
 public class ManufactureAccessoryEmulator : ServiceEmulator
 {
@@ -75,14 +76,14 @@ public class ManufactureAccessoryEmulator : ServiceEmulator
             return new Dictionary<string, int>();
         }
 
-        return PlayerDataHelper.GetInsufficientResources(pPlayerData, pProbabilityData.Materials, CosmosCommon.Currency.CurrencyType.GOLD);
+        return PlayerDataHelper.GetInsufficientResources(pPlayerData, pProbabilityData.Materials, (int)ResourceType.Coin);
     }
 
     private void PayResources(ref PlayerData rPlayerData, AccessoryProbabilityData pProbabilityData)
     {
         if(pProbabilityData != null)
         {
-            PlayerDataHelper.PayResources(ref rPlayerData, pProbabilityData.Materials, CosmosCommon.Currency.CurrencyType.GOLD);
+            PlayerDataHelper.PayResources(ref rPlayerData, pProbabilityData.Materials, (int)ResourceType.Coin);
         }
     }
 

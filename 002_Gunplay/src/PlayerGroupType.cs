@@ -8,4 +8,5 @@ public enum PlayerGroupType
     Group_2,
     Group_3,
     Group_4,
+    Alpha = Group_1, // the first group, as MultiplayGame names it
 }

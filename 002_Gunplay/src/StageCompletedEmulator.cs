@@ -59,7 +59,7 @@ public class StageCompletedEmulator : ServiceEmulator
         string resourceKey = null;
         Dictionary<string, int> allRewards = new Dictionary<string, int>();
 
-        resourceKey = IdHelper.GetResourceKey((byte)ResourceType.Player, null);
+        resourceKey = IdHelper.GetResourceKey((byte)ResourceType.Exp, null);
         allRewards.Add(resourceKey, pStageData.Exp);
         if (pStageData.Rewards != null)
         {

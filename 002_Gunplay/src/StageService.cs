@@ -112,11 +112,11 @@ public class StageService
             }
             else if (pStaticStageData.StageType == GameMode.CHAOS)
             {
-                number = TrueSyncHolder.Instance.GetAllCampNumber((int)CampsEnum.PLAYER);
+                number = TrueSyncHolder.Instance.GetAllCampNumber((int)GameplayCamp.PlayerCamp);
             }
             else if (pStaticStageData.StageType == GameMode.HIJACKED_NUMBER)
             {
-                number = GameObjectHolder.Instance.BasedControllerManager.GetCampLeaderNumber((int)CampsEnum.PLAYER);
+                number = GameObjectHolder.Instance.BasedControllerManager.GetCampLeaderNumber((int)GameplayCamp.PlayerCamp);
             }
             else
             {

@@ -8,7 +8,6 @@ using EvtaRio.Library;
 using EvtaRio.Library.Cryptography;
 using EvtaRio.Library.DataTransmission;
 using UnityEngine;
-using static Library.DebugTool.DebugController;
 
 public class TestDataTransmission : MonoBehaviour
 {
@@ -48,7 +47,7 @@ public class TestDataTransmission : MonoBehaviour
 
         if (GUILayout.Button("Check Service"))
         {
-            ServerUtility.CheckService(ServerType.MASTER);
+            ServerUtility.CheckService(ServerType.MASTER, null);
         }
 
         GUILayout.Label("= Register =");
@@ -261,7 +260,7 @@ public class TestDataTransmission : MonoBehaviour
             HTTPHandler.Instance.SendThenReceive<ExchangeResponseDTO>(requestDTO, (pResponse) =>
             {
                 string debugMessage = pResponse.ToDebugMessage();
-                if (pResponse.FailReason == ExchangeResponseDTO.FailReasonType.Nothing)
+                if (pResponse.FailReason == ExchangeFailReasonType.NONE)
                 {
                     Debug.Log(debugMessage);
                 }
@@ -445,7 +444,7 @@ public class TestDataTransmission : MonoBehaviour
         HTTPHandler.Instance.SendThenReceive<BuyGoodsResponseDTO>(pRequestDTO, (pResponse) =>
         {
             string debugMessage = pResponse.ToDebugMessage();
-            if (pResponse.FailReason == BuyGoodsResponseDTO.FailReasonType.Nothing)
+            if (pResponse.FailReason == BuyFailReasonType.NONE)
             {
                 Debug.Log(debugMessage);
             }
@@ -461,7 +460,7 @@ public class TestDataTransmission : MonoBehaviour
         HTTPHandler.Instance.SendThenReceive<EquipUpgradeResponseDTO>(pRequestDTO, (pResponse) =>
         {
             string debugMessage = pResponse.ToDebugMessage();
-            if (pResponse.FailReason == EquipUpgradeResponseDTO.FailReasonType.Nothing)
+            if (pResponse.FailReason == EquipUpgradeFailReasonType.NONE)
             {
                 Debug.Log(debugMessage);
             }
@@ -485,7 +484,7 @@ public class TestDataTransmission : MonoBehaviour
         HTTPHandler.Instance.SendThenReceive<ManufactureAccessoryResponseDTO>(pRequestDTO, (pResponse) =>
         {
             string debugMessage = pResponse.ToDebugMessage();
-            if (pResponse.FailReason == ManufactureAccessoryResponseDTO.FailReasonType.Nothing)
+            if (pResponse.FailReason == ManufactureFailReasonType.NONE)
             {
                 Debug.Log(debugMessage);
             }
@@ -501,7 +500,7 @@ public class TestDataTransmission : MonoBehaviour
         HTTPHandler.Instance.SendThenReceive<ReplaceAccessoryResponseDTO>(pRequestDTO, (pResponse) =>
         {
             string debugMessage = pResponse.ToDebugMessage();
-            if (pResponse.FailReason == ReplaceAccessoryResponseDTO.FailReasonType.Nothing)
+            if (pResponse.FailReason == ReplaceAccessoryFailReasonType.NONE)
             {
                 Debug.Log(debugMessage);
             }
@@ -527,7 +526,7 @@ public class TestDataTransmission : MonoBehaviour
         HTTPHandler.Instance.SendThenReceive<ClaimRewardResponseDTO>(requestDTO, (pResponse) =>
         {
             string debugMessage = pResponse.ToDebugMessage();
-            if (pResponse.FailReason == ClaimRewardResponseDTO.FailReasonType.Nothing)
+            if (pResponse.FailReason == ClaimFailReasonType.NONE)
             {
                 Debug.Log(debugMessage);
             }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Gunplay.DebugTool;
 using EvtaRio.Library;
 
 using Gunplay.Data;
@@ -17,7 +16,7 @@ public class TestLoadData : MonoBehaviour
         if (GUILayout.Button("Use Json Convert"))
         {
             string jsonData = LoadFile("WarList");
-            Dictionary<string, WarData> dataList = JsonDeserializer.Deserialize<string, WarData>(jsonData);
+            Dictionary<string, WarData> dataList = JsonDeserializer.Deserialize<string, WarData>(jsonData, false);
             PrintData(dataList);
         }
 
@@ -26,7 +25,7 @@ public class TestLoadData : MonoBehaviour
 
     private string LoadFile(string pFileName)
     {
-        return TextLoader.LoadFile(pFileName);
+        return TextLoader.LoadFile(pFileName, true);
     }
 
     private void PrintData(Dictionary<string, WarData> pData)

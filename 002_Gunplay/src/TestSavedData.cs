@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Gunplay.DebugTool;
 using EvtaRio.Library;
 
 using Newtonsoft.Json;

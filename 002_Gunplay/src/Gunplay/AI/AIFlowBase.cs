@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Gunplay.Data;
 using Gunplay.Feature;
 using Gunplay.Game;
-using Gunplay.PoolSystem;
 using UnityEngine;
 
 namespace Gunplay.AI {

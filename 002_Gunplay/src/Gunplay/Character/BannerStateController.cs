@@ -1,10 +1,8 @@
 using UnityEngine;
 using Gunplay.Game;
 using EvtaRio.Library;
-using Gunplay.Net.Message;
 using Gunplay.Feature;
 using TrueSync;
-using Gunplay.DynamicAssets;
 
 namespace Gunplay.Character
 {

@@ -1,5 +1,5 @@
 /*
- * Skill spawn kinds Fly, Place and Bombing, fixed at 0 to 2.
+ * Skill spawn kinds Fly, Place, Bombing and Instant, fixed at 0 to 3.
  */
 namespace Gunplay.Data
 {
@@ -7,6 +7,7 @@ namespace Gunplay.Data
 	{
 		Fly = 0,
 		Place = 1,
-		Bombing = 2
+		Bombing = 2,
+		INSTANT = 3
 	}
 }

@@ -1,5 +1,5 @@
 /*
- * Target ids, from Self at 0 to Anyone at 3.
+ * Target ids, from Self at 0 to Anyone at 3; None (no restriction, like Anyone) is 4.
  */
 namespace Gunplay.Data
 {
@@ -8,6 +8,7 @@ namespace Gunplay.Data
 		Self 	= 0,
 		Ally 	= 1,
 		Enemy 	= 2,
-		Anyone 	= 3
+		Anyone 	= 3,
+		None 	= 4
 	};
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ServiceType = EvtaRio.Library.DataTransmission.ServerType;
 
 namespace Gunplay.Feature
 {

@@ -1,6 +1,4 @@
 using Gunplay.Data;
-using Gunplay.Entity;
-using Gunplay.LocalData;
 using Gunplay.UI;
 using EvtaRio.Library;
 using TrueSync;

@@ -1,5 +1,4 @@
 using Gunplay.Data;
-using Gunplay.Entity;
 using Gunplay.UI;
 using EvtaRio.Library;
 using TrueSync;

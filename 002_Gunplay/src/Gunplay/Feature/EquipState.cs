@@ -100,7 +100,7 @@ namespace Gunplay.Feature
 
 				string debugMsg = pBuyGoodsResponse.ToDebugMessage();
 
-				if (pBuyGoodsResponse.FailReason == BuyFailReasonType.SUCCEEDED)
+				if (pBuyGoodsResponse.FailReason == BuyFailReasonType.NONE)
 				{
 					AudioController.Instance.PlaySound(SoundType.armory_unlock_01.ToString());
 
@@ -139,7 +139,7 @@ namespace Gunplay.Feature
 
 				string debugMsg = pEquipResponse.ToDebugMessage();
 
-				if (pEquipResponse.FailReason == EquipFailReasonType.SUCCEEDED)
+				if (pEquipResponse.FailReason == EquipFailReasonType.NONE)
 				{
 					Debug.Log(debugMsg);
 
@@ -177,7 +177,7 @@ namespace Gunplay.Feature
 
 				string debugMsg = pEquipUpgradeResponse.ToDebugMessage();
 
-				if (pEquipUpgradeResponse.FailReason == EquipUpgradeFailReasonType.SUCCEEDED)
+				if (pEquipUpgradeResponse.FailReason == EquipUpgradeFailReasonType.NONE)
 				{
 					Debug.Log(debugMsg);
 
@@ -231,7 +231,7 @@ namespace Gunplay.Feature
 
 				string debugMsg = pManufactureAccessoryResponse.ToDebugMessage();
 
-				if (pManufactureAccessoryResponse.FailReason == ManufactureAccessoryFailReasonType.SUCCEEDED)
+				if (pManufactureAccessoryResponse.FailReason == ManufactureFailReasonType.NONE)
 				{
 					Debug.Log(debugMsg);
 
@@ -269,7 +269,7 @@ namespace Gunplay.Feature
 
 				string debugMsg = pReplaceAccessoryResponse.ToDebugMessage();
 
-				if (pReplaceAccessoryResponse.FailReason == ReplaceAccessoryFailReasonType.SUCCEEDED)
+				if (pReplaceAccessoryResponse.FailReason == ReplaceAccessoryFailReasonType.NONE)
 				{
 					Debug.Log(debugMsg);
 

@@ -10,14 +10,13 @@
  */
 using Gunplay.Data;
 using Gunplay.DataTransferObject;
-using Gunplay.Define;
 using Gunplay.Feature;
 using Gunplay.Game;
-using Gunplay.Media;
 using EvtaRio.Library;
 using System;
 using System.Collections.Generic;
 using CynoFen;
+using WeaponData = Gunplay.DataTransferObject.WeaponData;
 
 namespace Gunplay.Feature
 {

@@ -145,7 +145,7 @@ namespace Gunplay.Feature
 				UIService.HideLoadingUI();
 
 				string debugMsg = pClaimRewardResponse.ToDebugMessage();
-				if (pClaimRewardResponse.FailReason == ClaimRewardFailReasonType.SUCCEEDED)
+				if (pClaimRewardResponse.FailReason == ClaimFailReasonType.NONE)
 				{
 					Debug.Log(debugMsg);
 

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Gunplay.Data;
-using Gunplay.Constant;
 using Gunplay.DataTransferObject;
 
 namespace Gunplay.Feature
@@ -406,8 +405,8 @@ namespace Gunplay.Feature
                 BattlefieldEffectData data = BattlefieldEffectDataManager.Instance.Find(buff.EffectID);
                 switch (data.AffectPropertyType)
                 {
-                    case (int)BattlefieldEffectData.AffectPropertyTypeENUM.AddAttackRUp_MatchOnly:
-                    case (int)BattlefieldEffectData.AffectPropertyTypeENUM.AddHpSpeedRUp_MatchOnly:
+                    case (int)BattlefieldEffectData.PropertyType.ATK:
+                    case (int)BattlefieldEffectData.PropertyType.MaxHP:
                         dataList.Add(data);
                         break;
                 }

@@ -4,7 +4,6 @@ using Gunplay.Game;
 using Gunplay.UI;
 using EvtaRio.Library;
 using EvtaRio.Library.DataTransmission;
-using EvtaRio.Library.Utility;
 using UnityEngine;
 using CynoFen;
 

@@ -76,7 +76,7 @@ namespace Gunplay.Feature
             {
                 UIService.HideLoadingUI();
                 string returning = pBuyGoodsResponse.ToDebugMessage();
-                if( pBuyGoodsResponse.FailReason == ErrorCode.SUCCESSFUL )
+                if( pBuyGoodsResponse.FailReason == BuyFailReasonType.NONE )
                 {
                     AudioController.Instance.PlaySound(SoundType.character_unlock_01.ToString());
                     Debug.Log( returning );

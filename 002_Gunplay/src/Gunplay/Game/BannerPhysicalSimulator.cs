@@ -21,7 +21,7 @@ namespace Gunplay.Game
 
         public void SetPosition(TSVector pCurrentPosition)
         {
-            base.SetPosition(pCurrentPosition);
+            UpdateMovement(pCurrentPosition);
         }
     }
 }

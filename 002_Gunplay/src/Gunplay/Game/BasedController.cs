@@ -3,7 +3,6 @@ using UnityEngine;
 using TrueSync;
 using EvtaRio.Library;
 using CynoFen;
-using Gunplay.Static;
 using Gunplay.Data;
 using Gunplay.Character;
 using Gunplay.Feature;

@@ -11,7 +11,6 @@ using System.Diagnostics;
 using TrueSync;
 using UnityEngine;
 using UnityEngine.AI;
-using Debug = UnityEngine.Debug;
 
 namespace Gunplay.Game
 {
@@ -1130,7 +1129,7 @@ namespace Gunplay.Game
             }
             else
             {
-                gameHUD.SetGameCountdownTime(MatchData.Instance.GetStageTime());
+                gameHUD.SetGameCountdownTime(0, MatchData.Instance.GetStageTime());
             }
 
             if(null != OnGameStartEvent)
@@ -1719,7 +1718,7 @@ namespace Gunplay.Game
                 CreateHoldReloadUI();
                 float curValue = time / totalTime;
                 int curTime = (int)time + 1;
-                HoldReloadUI.SetCD(curValue, curTime.ToString());
+                HoldReloadUI.SetCD(curValue, curTime.ToString(), false);
             }
         }
 

@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Gunplay.Feature;
 using Gunplay.Game;
-using Gunplay.Library;
 using EvtaRio.Library;
 
 namespace Gunplay.Game

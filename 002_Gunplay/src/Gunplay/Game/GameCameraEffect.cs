@@ -1,7 +1,6 @@
 using UnityEngine;
 using Gunplay.DataTransferObject;
 using Gunplay.Feature;
-using Gunplay.Library;
 
 namespace Gunplay.Game
 {

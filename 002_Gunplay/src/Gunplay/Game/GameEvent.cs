@@ -31,6 +31,7 @@ namespace Gunplay.Game
     {
         PlayerCamp, // 玩家陣營
         EnemyCamp, // 敵對陣營
+        SelfCamp = PlayerCamp, A = PlayerCamp, // names TrueSyncHolder and ControllerUI use
         /// <summary>
         /// The explicit 9 leaves values 2 to 8 unused between the real camps and None.
         /// </summary>

@@ -19,6 +19,7 @@ using Gunplay.UI;
 using TrueSync;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using WeaponData = Gunplay.DataTransferObject.WeaponData;
 
 namespace Gunplay.Game
 {
@@ -1020,7 +1021,7 @@ public class GameObjectHolder
             for (int skillIndex = 0; skillIndex < MatchData.Instance.DropSkillEffectLists.Count; skillIndex++)
             {
                 SkillData skillData = null;
-                if (CynoFen.StaticBase<int, SkillData, SkillDataManager>.Instance.TryGetValue(MatchData.Instance.DropSkillEffectLists[skillIndex], out skillData))
+                if (CynoFen.StaticBase<int, SkillData, SkillDataManager>.Instance.TryGetValue(System.Linq.Enumerable.ElementAt(MatchData.Instance.DropSkillEffectLists, skillIndex), out skillData))
                 {
                     AddParticleSpawnerCache(skillData.HitEffectSpawner);
                 }

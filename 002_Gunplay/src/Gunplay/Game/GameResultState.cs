@@ -63,7 +63,7 @@ namespace Gunplay.Game
                     var activityInformation = new ActivityInformation( ( byte )BattleData.Instance.CurActivityType, BattleData.Instance.CurActivityID );
                     StageExtraInformation stageExtraInformation = null;
                     var tStatisticalInformation = new StatisticalInformation( GameDataHolder.Instance.Data.NumberOfKills );
-                    if( BattleData.Instance.CurActivityType == ActivityType.STORY )
+                    if( BattleData.Instance.CurActivityType == ActivityType.WORLD_WAR )
                     {
                         stageExtraInformation = new StageExtraInformation( BattleData.Instance.CurBattlefieldID, BattleData.Instance.CurCampTaskID );
                     }

@@ -155,7 +155,7 @@ namespace Gunplay.Game
 		#region Update Methods
         public void Update()
         {
-            if (FocusEnemy.HasTimeout(useFixedTime: true))
+            if (FocusEnemy.HasTimeout(true))
             {
                 ReSearchEnemy();
             }

@@ -30,7 +30,7 @@ namespace Gunplay.Game
 
         private void OnGUI()
         {
-            if (Debug.isDebugBuild)
+            if (UnityEngine.Debug.isDebugBuild)
             {
                 if (stateMachine.CurrentState is IdleState)
                 {
@@ -49,7 +49,7 @@ namespace Gunplay.Game
                     else if (Input.GetKeyDown(KeyCode.Alpha0))
                     {
                         GameHUD gameHUD = UIManager.GetUI("GameHUD", UIManager.CanvasTarget.MAIN) as GameHUD;
-                        CharacterInputController cic = Gunplay.Game.TrueSyncHolder.Instance.GetPlayer(1);
+                        CharacterInputController cic = Gunplay.Game.TrueSyncHolder.Instance.GetPlayer((byte)1);
                         UIService.PlayFlyEffect(cic.transform.position, gameHUD.MissionTargetAnchor, 1.5f);
                     }
                 }

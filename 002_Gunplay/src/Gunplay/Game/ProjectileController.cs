@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EvtaRio.Library;
-using EvtaRio.Library.Singleton;
 using TrueSync;
 using UnityEngine;
 using Gunplay.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TrueSync;
 using EvtaRio.Library;
-using EvtaRio.Library.Singleton;
 using Gunplay.Data;
 
 namespace Gunplay.Game

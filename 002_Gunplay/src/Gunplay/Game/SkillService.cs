@@ -51,7 +51,7 @@ namespace Gunplay.Game
 
             for (int i = 0; i < pSkillData.EffectIDs.Length; i++)
             {
-                EffectData ed = StaticEffectDataManager.Instance.Find(pSkillData.EffectIDs[i]);
+                EffectData ed = EffectDataManager.Instance.Find(pSkillData.EffectIDs[i]);
                 DynamicEffectData ded = new DynamicEffectData(ed, pOwnerUnit, pOwnerID);
                 dynamicList.Add(ded);
             }
@@ -149,7 +149,7 @@ namespace Gunplay.Game
             float maxRange = 0f;
             for (int i = 0; i < skillData.EffectIDs.Length; i++)
             {
-                EffectData effectData = CynoFen.StaticEffectDataManager.Instance.Find(skillData.EffectIDs[i]);
+                EffectData effectData = EffectDataManager.Instance.Find(skillData.EffectIDs[i]);
                 if (effectData.EffectAOE > maxRange)
                 {
                     maxRange = effectData.EffectAOE.AsFloat();
@@ -628,7 +628,7 @@ namespace Gunplay.Game
 
         public static void PassiveRangeOnTheGround(int skillID, TSVector pos)
         {
-            var skillData = skillID != -1 ? CynoFen.StaticSkillDataManager.Instance.Find(skillID) : null;
+            var skillData = skillID != -1 ? SkillDataManager.Instance.Find(skillID) : null;
             var projectileController = GameObjectHolder.Instance.GetNextSkillProjectileCacheObject(skillData);
             projectileController.InitAttributes(skillData, TSVector.zero, TSVector.zero);
             projectileController.PassiveRangeOnTheGround(pos);
@@ -636,7 +636,7 @@ namespace Gunplay.Game
 
         public static void Bombing(int skillID, TSVector pos)
         {
-            var skillData = skillID != -1 ? CynoFen.StaticSkillDataManager.Instance.Find(skillID) : null;
+            var skillData = skillID != -1 ? SkillDataManager.Instance.Find(skillID) : null;
 
             if (!string.IsNullOrEmpty(skillData.CastEffectSpawner))
             {

@@ -72,6 +72,7 @@ namespace Gunplay.Game
         /// 玩家觸發互動物件編號。
         /// </summary>
         STAKING_ID = 11,
+        FireCDFocusEnemy = FIRE_TARGET_ID, PlayerNumber = FIRE_CONTROLLER_ID, // names WeaponInputController uses
 
         #endregion
     }

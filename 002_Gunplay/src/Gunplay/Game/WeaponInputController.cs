@@ -5,8 +5,6 @@ using Gunplay.Character;
 using Gunplay.Data;
 using Gunplay.DataTransferObject;
 using Gunplay.Feature;
-using Gunplay.GameSimulation;
-using Gunplay.Library;
 using Gunplay.UI;
 using UnityEngine;
 

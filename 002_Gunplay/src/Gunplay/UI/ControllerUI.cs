@@ -1,7 +1,5 @@
 using Gunplay.Data; 
 using Gunplay.Game;
-using Gunplay.Utils;
-using Games.GlobalDefine;
 using Gunplay.Feature;
 using EvtaRio.Library;
 using System.Collections.Generic;
@@ -647,7 +645,7 @@ namespace Gunplay.UI
             {
                 GameObjectHolder.Instance.ObjectPool.ReturnObjectToPool(go);
             }; 
-            da.Show();
+            da.Show(0);
         }
 
 		public void CreateBOSSIcon(Transform anchor)

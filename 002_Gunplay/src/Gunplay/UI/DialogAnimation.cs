@@ -13,6 +13,7 @@ namespace Gunplay.UI
 {
     public class DialogAnimation : MonoBehaviour
     {
+        public enum Type { NoticeMe, Emergency } // line indices passed to Show
         /// <summary>
         /// Not serialized; filled on the first Stop call from the children, including inactive
         /// ones, which Show always makes before indexing.

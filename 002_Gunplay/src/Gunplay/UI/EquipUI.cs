@@ -10,6 +10,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CynoFen;
+using WeaponData = Gunplay.Data.WeaponData;
+using EquipData = Gunplay.Data.EquipData;
 
 namespace Gunplay.UI
 {

@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using WeaponData = Gunplay.Data.WeaponData;
+using EquipData = Gunplay.Data.EquipData;
 
 namespace Gunplay.UI
 {

@@ -6,6 +6,7 @@ namespace Gunplay.UI
     using Gunplay.Feature;
     using Gunplay.Game;
     using EvtaRio.Library;
+    using CynoFen;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -34,8 +34,8 @@ namespace Gunplay.UI
 			int firstIndex = 0;
 			firstPlayerController = new LoseViewController();
 
-			firstPlayerController.PlayAgainButton = UI.BaseButton.CreateButton<EntityButton> (PlayAgainListener.gameObject, KeyCode.JoystickButton0, firstIndex);
-			firstPlayerController.HomeButton = UI.BaseButton.CreateButton<EntityButton>(HomeListener.gameObject, KeyCode.JoystickButton1, firstIndex);
+			firstPlayerController.PlayAgainButton = BaseButton.CreateButton<EntityButton> (PlayAgainListener.gameObject, KeyCode.JoystickButton0, firstIndex);
+			firstPlayerController.HomeButton = BaseButton.CreateButton<EntityButton>(HomeListener.gameObject, KeyCode.JoystickButton1, firstIndex);
 
 			firstPlayerController.PlayAgainButton.SetClickListener(PlayAgainListener, KeyCode.Space );
 			firstPlayerController.HomeButton.SetClickListener (HomeListener, KeyCode.Escape);

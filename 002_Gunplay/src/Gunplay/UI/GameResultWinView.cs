@@ -83,14 +83,14 @@ namespace Gunplay.UI
 			int firstIndex = 0;
 			firstPlayerController = new WinViewController();
 
-			firstPlayerController.ContinueButton = UI.BaseButton.CreateButton<EntityButton>(ContinueListener.gameObject, KeyCode.JoystickButton0, firstIndex);
-			firstPlayerController.HomeButton = UI.BaseButton.CreateButton<EntityButton>(HomeListener.gameObject, KeyCode.JoystickButton1, firstIndex);
-			firstPlayerController.PlayAgainButton = UI.BaseButton.CreateButton<EntityButton> (PlayAgainListener.gameObject, KeyCode.JoystickButton2, firstIndex);
+			firstPlayerController.ContinueButton = BaseButton.CreateButton<EntityButton>(ContinueListener.gameObject, KeyCode.JoystickButton0, firstIndex);
+			firstPlayerController.HomeButton = BaseButton.CreateButton<EntityButton>(HomeListener.gameObject, KeyCode.JoystickButton1, firstIndex);
+			firstPlayerController.PlayAgainButton = BaseButton.CreateButton<EntityButton> (PlayAgainListener.gameObject, KeyCode.JoystickButton2, firstIndex);
             firstPlayerController.ContinueButton.SetClickListener(ContinueListener, KeyCode.Space );
             firstPlayerController.HomeButton.SetClickListener (HomeListener, KeyCode.Escape);
 			firstPlayerController.PlayAgainButton.SetClickListener(PlayAgainListener, KeyCode.C);
 
-			firstPlayerController.WorldMapButton = UI.BaseButton.CreateButton<EntityButton>(WorldMapListener.gameObject, KeyCode.JoystickButton0, firstIndex);
+			firstPlayerController.WorldMapButton = BaseButton.CreateButton<EntityButton>(WorldMapListener.gameObject, KeyCode.JoystickButton0, firstIndex);
 			firstPlayerController.WorldMapButton.SetClickListener(WorldMapListener, KeyCode.Space);
 
 		}

@@ -4,6 +4,7 @@
  * OnClickReceive sends a claim and, on reply, updates the player and broadcasts RECEIVE_MAIL. Open
  * popups and list rows listen for that event and redraw from the mail it carries.
  */
+using Gunplay.Data;
 using Gunplay.DataTransferObject;
 using Gunplay.Feature;
 using Gunplay.Game;

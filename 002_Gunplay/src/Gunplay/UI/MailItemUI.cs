@@ -5,6 +5,7 @@
  * itself when a RECEIVE_MAIL event names its mail.
  */
 using System.Linq;
+using Gunplay.Data;
 using Gunplay.DataTransferObject;
 using Gunplay.Feature;
 using Gunplay.Game;

@@ -5,6 +5,7 @@
  * reveals the content. Disabling destroys the rows, so the next enable starts from an empty list.
  */
 using System.Linq;
+using Gunplay.Data;
 using Gunplay.DataTransferObject;
 using Gunplay.Feature;
 using Gunplay.Game;

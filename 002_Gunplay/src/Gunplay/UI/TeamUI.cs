@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CynoFen;
+using WeaponData = Gunplay.Data.WeaponData;
 
 namespace Gunplay.UI
 {

@@ -6,7 +6,6 @@ using DG.Tweening.Plugins.Options;
 using EvtaRio.Library.DataTransmission;
 using Gunplay.Data;
 using Gunplay.Feature;
-using Gunplay.Module;
 using Gunplay.DataTransferObject;
 using CynoFen;
 using UPersian.Components;

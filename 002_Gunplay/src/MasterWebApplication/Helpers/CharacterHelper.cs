@@ -3,6 +3,11 @@ using Gunplay.DataTransferObject;
 using MasterWebApplication.Models.DatabaseStructure;
 using System.Collections.Generic;
 using CynoFen;
+using TeamMemberData = MasterWebApplication.Models.DatabaseStructure.TeamMemberData;
+using WearingData = MasterWebApplication.Models.DatabaseStructure.WearingData;
+using WeaponData = MasterWebApplication.Models.DatabaseStructure.WeaponData;
+using EquipData = MasterWebApplication.Models.DatabaseStructure.EquipData;
+using AccessoryProductionData = MasterWebApplication.Models.DatabaseStructure.AccessoryProductionData;
 
 namespace MasterWebApplication.Helpers
 {

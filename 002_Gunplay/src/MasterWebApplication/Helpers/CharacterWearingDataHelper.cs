@@ -1,6 +1,9 @@
 using Gunplay.DataTransferObject;
 using MasterWebApplication.Models.DatabaseStructure;
 using Newtonsoft.Json;
+using WearingData = MasterWebApplication.Models.DatabaseStructure.WearingData;
+using WeaponData = MasterWebApplication.Models.DatabaseStructure.WeaponData;
+using EquipData = MasterWebApplication.Models.DatabaseStructure.EquipData;
 
 namespace MasterWebApplication.Helpers
 {

@@ -5,6 +5,7 @@ using Gunplay.DataTransferObject;
 using Gunplay.Game;
 using MasterWebApplication.Models.DatabaseStructure;
 using EvtaRio.Library;
+using TaskCurrentStatus = MasterWebApplication.Models.DatabaseStructure.TaskCurrentStatus;
 
 namespace MasterWebApplication.Helpers
 {

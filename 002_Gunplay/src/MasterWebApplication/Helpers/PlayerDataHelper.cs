@@ -92,7 +92,7 @@ namespace MasterWebApplication.Helpers
         public static void AddReward(ref PlayerData rPlayerData, RewardData pReward)
         {
             //Currency
-            if (pReward.RewardType == (int) ResourceType.GOLD || pReward.RewardType == (int) ResourceType.DIAMOND)
+            if (pReward.RewardType == (int) ResourceType.Coin || pReward.RewardType == (int) ResourceType.Diamond)
             {
                 var maxCurrencyAmount = GameConstValueHelper.GetConstValue(GameConstValueHelper.KEY_CURRENCY_MAXIMUM);
                 rPlayerData.Information.Earn((byte)pReward.RewardType, pReward.RewardAmount, maxCurrencyAmount);
@@ -100,7 +100,7 @@ namespace MasterWebApplication.Helpers
             }
 
             //Exp
-            if (pReward.RewardType == (int) ResourceType.EXP)
+            if (pReward.RewardType == (int) ResourceType.Exp)
             {
                 var maxExpAmount = RankDataHelper.GetExpMaximum();
                 rPlayerData.Information.AddTeamExp(pReward.RewardAmount, maxExpAmount);
@@ -189,10 +189,10 @@ namespace MasterWebApplication.Helpers
                 }
             }
 
-            lackedAmount = pPlayerData.Information.GetEstimatedCurrencyRemainingAmount((byte)ResourceType.GOLD, pRequiredCoin);
+            lackedAmount = pPlayerData.Information.GetEstimatedCurrencyRemainingAmount((byte)ResourceType.Coin, pRequiredCoin);
             if (lackedAmount < 0)
             {
-                materialKey = IdHelper.GetResourceKey((byte)ResourceType.GOLD);
+                materialKey = IdHelper.GetResourceKey((byte)ResourceType.Coin);
                 lackResources.Add(materialKey, lackedAmount);
             }
 
@@ -210,7 +210,7 @@ namespace MasterWebApplication.Helpers
                 }
             }
 
-            rPlayerData.Information.Pay((byte)ResourceType.GOLD, pCoin);
+            rPlayerData.Information.Pay((byte)ResourceType.Coin, pCoin);
         }
     }
 }

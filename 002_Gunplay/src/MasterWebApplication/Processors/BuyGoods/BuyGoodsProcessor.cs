@@ -5,6 +5,7 @@ using MasterWebApplication.Models.DatabaseStructure;
 using MasterWebApplication.Models.GameDataStructure.CustomStructure;
 using CosmosDatabaseLibrary.Utility;
 using System;
+using TeamMemberData = MasterWebApplication.Models.DatabaseStructure.TeamMemberData;
 
 namespace MasterWebApplication.Processors.BuyGoods
 {

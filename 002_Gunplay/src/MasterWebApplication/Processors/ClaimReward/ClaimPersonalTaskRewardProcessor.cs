@@ -7,6 +7,7 @@ namespace MasterWebApplication.Processors.ClaimReward {
 	using System;
 
 	using DataTransferObject = Gunplay.DataTransferObject;
+	using TaskCurrentStatus = MasterWebApplication.Models.DatabaseStructure.TaskCurrentStatus;
 
 	public class ClaimPersonalTaskRewardProcessor : ClaimRewardProcessor {
 

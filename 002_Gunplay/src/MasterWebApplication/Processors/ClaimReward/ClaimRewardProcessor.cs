@@ -44,7 +44,7 @@ namespace MasterWebApplication.Processors.ClaimReward {
 		}
 
 		private void OnComplete(ClaimFailReasonType pFailReason, PlayerData pPlayerData, Action<ClaimRewardResponseDTO> pDoneCallback) {
-			PlayerInformation playerInformation = pPlayerData.Information.Convert<PlayerInformation>();
+			DataTransferObject.PlayerInformation playerInformation = Converter.Convert<DataTransferObject.PlayerInformation>(pPlayerData.Information);
 			ClaimRewardResponseDTO response = new ClaimRewardResponseDTO(pFailReason, playerInformation);
 			pDoneCallback?.Invoke(response);
 		}

@@ -1,0 +1,6 @@
+namespace Gunplay.Data
+{
+	public class VehicleDataManager : CynoFen.StaticBase<string, VehicleData, VehicleDataManager>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Gunplay.Data
+{
+	public class WarDataManager : CynoFen.StaticBase<string, WarData, WarDataManager>
+	{
+	}
+}

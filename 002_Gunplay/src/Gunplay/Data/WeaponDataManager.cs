@@ -1,0 +1,6 @@
+namespace Gunplay.Data
+{
+	public class WeaponDataManager : CynoFen.StaticBase<int, WeaponData, WeaponDataManager>
+	{
+	}
+}
