@@ -43,3 +43,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
 }
+
+namespace UnityEngine.Assertions
+{
+    // Stand-in for Unity's assertion namespace: the game imports it and calls nothing in it.
+    public static class Assert { }
+}

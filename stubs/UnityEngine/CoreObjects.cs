@@ -125,6 +125,7 @@ namespace UnityEngine
             activeSelfState = value;
             if (value) Engine.Activate(this);
             else foreach (GameObject g in before) Engine.Deactivate(g);
+            Engine.ReportScreen(this, value ? "shown" : "hidden");
         }
 
         public Component AddComponent(Type type)
@@ -140,7 +141,17 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
+        /// <summary>Set on blank prefab placeholders: they hand out the component a caller asks for, as the real prefab would hold it.</summary>
+        internal bool placeholder;
+
+        public Component GetComponent(Type type)
+        {
+            Component found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
+            if (found != null || !placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || destroyed) return found;
+            found = AddComponent(type);
+            Prefabs.Fill(found, 1);
+            return found;
+        }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && c); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && c).Cast<T>().ToArray(); }

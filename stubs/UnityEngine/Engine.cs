@@ -267,6 +267,14 @@ namespace UnityEngine
             SceneManager.RaiseSceneLoaded(new Scene(scene), mode);
         }
 
+        /// <summary>Prints a screen change: a UI screen is an object placed directly on a canvas.</summary>
+        internal static void ReportScreen(GameObject go, string change)
+        {
+            Transform parent = go.transform.parent;
+            if (go.scene.IsLive && parent != null && parent.gameObject.components.OfType<Canvas>().Any())
+                Console.WriteLine("[screen] " + go.name + " " + change);
+        }
+
         // ---- Instantiate ----------------------------------------------------------------------------------------
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
@@ -290,12 +298,13 @@ namespace UnityEngine
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             Activate(root);
+            if (root.activeInHierarchy) ReportScreen(root, "shown");
             return map[original];
         }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, default(Scene)) { layer = source.layer, tag = source.tag };
+            var go = new GameObject(source.name, default(Scene)) { layer = source.layer, tag = source.tag, placeholder = source.placeholder };
             if (!source.activeSelf) go.SetActive(false);
             map[source] = go;
             map[source.transform] = go.transform;

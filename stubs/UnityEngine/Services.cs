@@ -91,9 +91,20 @@ namespace UnityEngine
     /// whose empty serialized fields get blank placeholders of their declared type, as the prefab's wiring would give.</summary>
     public static class Prefabs
     {
+        /// <summary>Puts a scene's root object in the scene being loaded, its script's fields wired with placeholders.</summary>
+        public static Component Place(string name, Type script)
+        {
+            var go = new GameObject(name, default(SceneManagement.Scene)) { placeholder = true };
+            Component c = go.AddComponent(script);
+            Fill(c, 0);
+            go.SetScene(Engine.SceneForNewObjects);
+            Engine.Activate(go);
+            return c;
+        }
+
         public static GameObject Make(string name, Type wanted)
         {
-            var go = new GameObject(name, default(SceneManagement.Scene));
+            var go = new GameObject(name, default(SceneManagement.Scene)) { placeholder = true };
             Type script = typeof(Component).IsAssignableFrom(wanted) && !wanted.IsAbstract && wanted != typeof(Transform) ? wanted : FindScript(name);
             if (script != null) Fill(go.AddComponent(script), 0);
             return go;
@@ -129,7 +140,7 @@ namespace UnityEngine
             if (type == typeof(Object) || (typeof(Component).IsAssignableFrom(type) && (type.IsAbstract || depth > 2))) return null;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var child = new GameObject(name, default(SceneManagement.Scene));
+                var child = new GameObject(name, default(SceneManagement.Scene)) { placeholder = true };
                 child.transform.SetParent(owner.transform, false);
                 if (type == typeof(GameObject)) return child;
                 if (typeof(Transform).IsAssignableFrom(type)) return child.transform;

@@ -79,7 +79,7 @@ namespace Gunplay.Feature
         // 開發模式
         void OnGUI()
         {
-            if (Debug.isDebugBuild)
+            if (UnityEngine.Debug.isDebugBuild)
             {
                 if (stateMachine.CurrentState is BattlefieldState && Input.GetKeyDown(KeyCode.BackQuote))
                 {

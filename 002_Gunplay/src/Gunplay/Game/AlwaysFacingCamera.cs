@@ -34,7 +34,10 @@ namespace Gunplay.Game
             Vector3 forward = Owner != null ? Owner.forward : Forward;
             Vector3 toCamera = camera.transform.position - transform.position;
             Vector3 up = Vector3.Cross(forward, Vector3.Cross(toCamera, forward));
-            transform.rotation = Quaternion.LookRotation(forward, up);
+            if (up != Vector3.zero)
+            {
+                transform.rotation = Quaternion.LookRotation(forward, up);
+            }
         }
     }
 }

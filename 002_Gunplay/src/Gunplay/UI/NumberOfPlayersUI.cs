@@ -53,7 +53,7 @@ namespace Gunplay.UI
             //SET 通用性上方UI
             GameObject topInfoUIGobj = UnityEngine.Object.Instantiate(UIService.LoadUI(UIService.UIType.TopInfoUI));
             topInfoUIGobj.transform.SetParent(TopAreaParent, false);
-            topInfoUIGobj.StretchUIGobj();
+            UIUtils.StretchUIGobj(topInfoUIGobj);
             TopInfoUI topInfoUI = topInfoUIGobj.GetComponent<TopInfoUI>();
             topInfoUI.SetUIType(TopInfoUI.UIType.ShowNSButtonAB);
         }

@@ -44,7 +44,7 @@ namespace Gunplay.UI
             {
                 GameObject topInfoUIGobj = UnityEngine.Object.Instantiate(UIService.LoadUI(UIService.UIType.TopInfoUI));
                 topInfoUIGobj.transform.SetParent(TopAreaParent, false);
-                topInfoUIGobj.StretchUIGobj();
+                UIUtils.StretchUIGobj(topInfoUIGobj);
                 topInfoUI = topInfoUIGobj.GetComponent<TopInfoUI>();
                 topInfoUI.SetUIType(TopInfoUI.UIType.BackButton);
                 topInfoUI.OnBackButtonCallback += OnBackButton;
