@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<string, LoadSceneMode>> sceneLoads = new List<KeyValuePair<string, LoadSceneMode>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static readonly List<SceneData> loadedScenes = new List<SceneData>();
+        internal static readonly List<SceneData> pendingScenes = new List<SceneData>();
         internal static SceneData activeScene, buildingScene;
         internal static Scene DontDestroyScene = new Scene(new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true });
 
@@ -42,7 +43,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); sceneLoads.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); sceneLoads.Clear(); pendingScenes.Clear();
             loadedScenes.Clear();
             activeScene = new SceneData { name = "", buildIndex = -1, loaded = true };
             loadedScenes.Add(activeScene);
@@ -243,7 +244,11 @@ namespace UnityEngine
         }
 
         // ---- scenes ---------------------------------------------------------------------------------------------
-        internal static void QueueSceneLoad(string name, LoadSceneMode mode) { sceneLoads.Add(new KeyValuePair<string, LoadSceneMode>(name, mode)); }
+        internal static void QueueSceneLoad(string name, LoadSceneMode mode)
+        {
+            sceneLoads.Add(new KeyValuePair<string, LoadSceneMode>(name, mode));
+            pendingScenes.Add(new SceneData { name = name, buildIndex = BuildScenes.IndexOf(name) });
+        }
 
         /// <summary>Loads a scene at once (the host's first scene); in-game loads wait for the end of the frame.</summary>
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single)
@@ -257,7 +262,9 @@ namespace UnityEngine
                 }
                 loadedScenes.Clear();
             }
-            var scene = new SceneData { name = name, buildIndex = BuildScenes.IndexOf(name), loaded = true };
+            SceneData scene = pendingScenes.FirstOrDefault(s => s.name == name) ?? new SceneData { name = name, buildIndex = BuildScenes.IndexOf(name) };
+            pendingScenes.Remove(scene);
+            scene.loaded = true;
             loadedScenes.Add(scene);
             if (mode == LoadSceneMode.Single) activeScene = scene;
             Console.WriteLine("[scene] loaded " + name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
@@ -388,7 +395,8 @@ namespace UnityEngine
         static void RunStarts()
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.started && !mb.destroyed && mb.awoken && mb.isActiveAndEnabled)
+                // An object destroyed before its first frame (in its Awake) gets no Start, as in Unity.
+                if (!mb.started && !mb.destroyed && mb.awoken && mb.isActiveAndEnabled && !destroyQueue.Contains(mb) && !destroyQueue.Contains(mb.gameObject))
                 {
                     mb.started = true;
                     Call(mb, "Start", null);
@@ -596,10 +604,14 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) { sceneLoaded?.Invoke(scene, mode); }
 
         public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
-        public static Scene GetSceneByName(string name) { return new Scene(Engine.loadedScenes.FirstOrDefault(s => s.name == name)); }
+        public static Scene GetSceneByName(string name) { return new Scene(Engine.loadedScenes.Concat(Engine.pendingScenes).FirstOrDefault(s => s.name == name)); }
         public static int sceneCount { get { return Engine.loadedScenes.Count; } }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            if (string.IsNullOrEmpty(sceneName)) Debug.LogError("Cannot load scene: Invalid scene name (empty string) and invalid build index -1");
+            else Engine.QueueSceneLoad(sceneName, mode);
+        }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.BuildScenes[sceneBuildIndex]); }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's services: Resources (files of 002_Gunplay/Resources copied beside the build, blank
 // placeholders for art and missing prefabs), PlayerPrefs and persistentDataPath kept in a folder (GUNPLAY_DATA_DIR),
 // Application, Debug on the console, Input fed by the host, Screen, JsonUtility on Newtonsoft.Json, and the
-// immediate-mode GUI whose buttons the host presses by label.
+// immediate-mode GUI whose buttons the host presses by label and whose labels print when they appear.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,6 +117,10 @@ namespace UnityEngine
                 .FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
         }
 
+        /// <summary>The Inspector wires arrays and lists of engine objects element by element; their length isn't known here, so
+        /// each gets this many placeholders (named field0, field1...), as many as the widest the game indexes: a toggle per Language.</summary>
+        const int Wired = 10;
+
         /// <summary>Gives each empty serialized field of a script its placeholder.</summary>
         public static void Fill(Component component, int depth)
         {
@@ -124,19 +128,30 @@ namespace UnityEngine
             {
                 if (!Engine.ScriptAssemblies.Contains(t.Assembly)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && Engine.IsSerialized(f) && f.GetValue(component) == null)
-                        f.SetValue(component, Blank(f.FieldType, f.Name, component, depth));
+                {
+                    if (f.IsInitOnly || !Engine.IsSerialized(f)) continue;
+                    object value = f.GetValue(component);
+                    if (value == null) f.SetValue(component, value = Blank(f.FieldType, f.Name, component, depth));
+                    Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+                    if (value is System.Collections.IList items && element != null && typeof(Object).IsAssignableFrom(element))
+                    {
+                        if (!items.IsFixedSize) while (items.Count < Wired) items.Add(null);
+                        for (int i = 0; i < items.Count; i++)
+                            if (items[i] == null) items[i] = Blank(element, f.Name + i, component, depth);
+                    }
+                }
             }
         }
 
         static object Blank(Type type, string name, Component owner, int depth)
         {
             if (type == typeof(string)) return "";
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), typeof(Object).IsAssignableFrom(type.GetElementType()) ? Wired : 0);
             if (!typeof(Object).IsAssignableFrom(type))
                 return type.IsAbstract || type.IsInterface || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
                     ? null : Activator.CreateInstance(type, true);
             if (type.IsInstanceOfType(owner)) return owner;
+            if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && owner.gameObject.GetComponents(type).FirstOrDefault() is Component beside) return beside;
             if (type == typeof(Object) || (typeof(Component).IsAssignableFrom(type) && (type.IsAbstract || depth > 2))) return null;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
@@ -373,13 +388,24 @@ namespace UnityEngine
     public static class GUI
     {
         static readonly HashSet<string> pressed = new HashSet<string>(), pending = new HashSet<string>();
+        static readonly HashSet<string> labels = new HashSet<string>(), lastLabels = new HashSet<string>();
         public static void Press(string label) { pending.Add(label); }
         internal static bool Clicked(string label) { return pressed.Contains(label); }
+
+        // A label prints when it appears: a text not drawn in the frame before.
+        internal static void Label(string text)
+        {
+            if (text.Length > 0 && labels.Add(text) && !lastLabels.Contains(text)) Console.WriteLine("[gui] " + text);
+        }
+
         internal static void EndFrame()
         {
             pressed.Clear();
             pressed.UnionWith(pending);
             pending.Clear();
+            lastLabels.Clear();
+            lastLabels.UnionWith(labels);
+            labels.Clear();
         }
     }
 
@@ -387,7 +413,7 @@ namespace UnityEngine
     {
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text); }
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { GUI.Label(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options)
         {

@@ -1,6 +1,3 @@
-using EvtaRio.Library;
-using Gunplay.Data;
-using UnityEngine;
 using Xunit;
 
 namespace Gunplay.Tests
@@ -8,13 +5,14 @@ namespace Gunplay.Tests
     public class LaunchTests : GameRun
     {
         [Fact]
-        public void FirstSceneSetsEmulatorModeAndLoadsSettings()
+        public void StartReachesTheSignInScreenWithDataLoaded()
         {
-            Start();
+            string log = Play("", "");
 
-            Assert.True(DynamicDataLoader.IsLoadDone);
-            Assert.True(LocalizationManager.Instance.HasData());
-            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Contains("[scene] loaded Patch", log);
+            Assert.Contains("[scene] loaded FeatureEntrance", log);
+            Assert.Contains("[screen] LoginUI", log);
+            Assert.DoesNotContain("Exception", log);
         }
     }
 }

@@ -31,12 +31,14 @@ namespace Gunplay.Game
             MatchData.Instance.InitFormationData();
             GameDataHolder.Instance.DoInitialization();
 
+            // The pool comes first: the HUD pools its "Miss" text.
+            GameObjectHolder holder = GameObjectHolder.Instance;
+            holder.Initialize();
+
             GameHUD gameHUD = UIManager.GetUI("GameHUD", UIManager.CanvasTarget.MAIN) as GameHUD;
             gameHUD.DoInitialization();
             UIManager.HideUI(gameHUD);
 
-            GameObjectHolder holder = GameObjectHolder.Instance;
-            holder.Initialize();
             holder.InitializeCamps();
             holder.InitializeScene();
             TrueSyncHolder.Instance.DoInitialization();
