@@ -41,7 +41,7 @@ public class StageCompletedEmulator : ServiceEmulator
         PlayerDataHelper.GetPlayerData((playerData) =>
         {
             playerData.Information.CompleteStage(pRequest.StageID);
-            AddCompletedBattlefieldIfNeeded(ref playerData, pRequest.ExtraInformation.BattlefieldID);
+            AddCompletedBattlefieldIfNeeded(ref playerData, pRequest.ExtraInformation?.BattlefieldID);
             PlayerDataHelper.AddRewards(ref playerData, pAllRewards);
             PlayerDataHelper.UpdatePlayerData(playerData, pDoneCallback);
         });

@@ -128,7 +128,8 @@ namespace UnityEngine
             Engine.ReportScreen(this, value ? "shown" : "hidden");
         }
 
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, false); }
+        internal Component AddComponent(Type type, bool fill)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -136,6 +137,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
+            if (fill) Prefabs.Fill(c, 1); // wired before its Awake, as a prefab's component is
             Engine.ComponentAdded(c);
             return c;
         }
@@ -147,10 +149,9 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
-            if (found != null || !placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || destroyed) return found;
-            found = AddComponent(type);
-            Prefabs.Fill(found, 1);
-            return found;
+            if (found != null || !placeholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || destroyed || !Prefabs.HandsOut(type)) return found;
+            if (typeof(UI.Graphic).IsAssignableFrom(type) && components.Any(c => c is UI.Graphic)) return null; // one Graphic an object
+            return AddComponent(type, true);
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && c); }
@@ -162,7 +163,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-            return found != null || !placeholder ? found : GetComponent<T>();
+            return found != null || !placeholder ? found : GetComponent<T>(); // a placeholder holds the part itself
         }
         public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -172,9 +173,15 @@ namespace UnityEngine
         }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
+            // The object itself is always searched; includeInactive decides which of its children are.
             return transform.SelfAndDescendants()
-                .Where(t => includeInactive || t.gameObject.activeInHierarchy)
+                .Where(t => includeInactive || ActiveUnder(t))
                 .SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
+        }
+        bool ActiveUnder(Transform t)
+        {
+            for (; t != transform; t = t.parent) if (!t.gameObject.activeSelf) return false;
+            return true;
         }
         public T GetComponentInParent<T>()
         {

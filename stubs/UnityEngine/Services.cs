@@ -64,6 +64,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = Prefabs.Make(name, type);
+                if (Prefabs.Content != null && Prefabs.Content(path, prefab)) prefab.placeholder = false;
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
             if (type.IsAbstract) return null;
@@ -91,6 +92,12 @@ namespace UnityEngine
     /// whose empty serialized fields get blank placeholders of their declared type, as the prefab's wiring would give.</summary>
     public static class Prefabs
     {
+        /// <summary>Called with a missing prefab's path and its blank placeholder: the host adds there what the game needs, and
+        /// returns whether it gave the prefab itself components; such a prefab holds just those and hands out no other.</summary>
+        public static Func<string, GameObject, bool> Content;
+        /// <summary>Which components a placeholder hands out; the host may keep back those a prefab must hold from the start.</summary>
+        public static Func<Type, bool> HandsOut = type => true;
+
         /// <summary>Puts a scene's root object in the scene being loaded, its script's fields wired with placeholders.</summary>
         public static Component Place(string name, Type script)
         {
@@ -125,28 +132,46 @@ namespace UnityEngine
         public static void Fill(Component component, int depth)
         {
             for (Type t = component.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                if (Engine.ScriptAssemblies.Contains(t.Assembly)) FillFields(component, t, component, depth);
+        }
+
+        static void FillFields(object target, Type t, Component owner, int depth)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!Engine.ScriptAssemblies.Contains(t.Assembly)) continue;
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (f.IsInitOnly || !Engine.IsSerialized(f)) continue;
+                object value = f.GetValue(target);
+                if (value == null) f.SetValue(target, value = Blank(f.FieldType, f.Name, owner, depth));
+                Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
+                if (value is System.Collections.IList items && element != null && typeof(Object).IsAssignableFrom(element))
                 {
-                    if (f.IsInitOnly || !Engine.IsSerialized(f)) continue;
-                    object value = f.GetValue(component);
-                    if (value == null) f.SetValue(component, value = Blank(f.FieldType, f.Name, component, depth));
-                    Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : null;
-                    if (value is System.Collections.IList items && element != null && typeof(Object).IsAssignableFrom(element))
-                    {
-                        if (!items.IsFixedSize) while (items.Count < Wired) items.Add(null);
-                        for (int i = 0; i < items.Count; i++)
-                            if (items[i] == null) items[i] = Blank(element, f.Name + i, component, depth);
-                    }
+                    if (!items.IsFixedSize) while (items.Count < Wired) items.Add(null);
+                    for (int i = 0; i < items.Count; i++)
+                        if (items[i] == null) items[i] = Blank(element, f.Name + i, owner, depth);
+                    if (items is UI.Toggle[] toggles) foreach (UI.Toggle toggle in toggles) toggle.group = toggles;
                 }
             }
         }
 
+        // A serializable class the Inspector holds in a script (an entry of an array indexed by camp, say): its engine objects wired too.
+        static bool Entry(Type type) { return type.IsClass && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false); }
+
         static object Blank(Type type, string name, Component owner, int depth)
         {
             if (type == typeof(string)) return "";
+            if (type.IsArray && Entry(type.GetElementType()) && depth < 3)
+            {
+                Array entries = Array.CreateInstance(type.GetElementType(), Wired);
+                for (int i = 0; i < Wired; i++) entries.SetValue(Blank(type.GetElementType(), name + i, owner, depth), i);
+                return entries;
+            }
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), typeof(Object).IsAssignableFrom(type.GetElementType()) ? Wired : 0);
+            if (Entry(type) && depth < 3)
+            {
+                object entry = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                FillFields(entry, type, owner, depth + 1);
+                return entry;
+            }
             if (!typeof(Object).IsAssignableFrom(type))
                 return type.IsAbstract || type.IsInterface || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
                     ? null : Activator.CreateInstance(type, true);

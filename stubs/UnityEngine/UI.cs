@@ -86,7 +86,8 @@ namespace UnityEngine.UI
 
         protected override void Awake()
         {
-            if (targetGraphic == null) targetGraphic = GetComponent<Graphic>();
+            // A prefab wires the graphic a selectable tints; a blank placeholder's is a blank Image.
+            if (targetGraphic == null) targetGraphic = GetComponent<Graphic>() ?? (gameObject.placeholder ? GetComponent<Image>() : null);
         }
 
         protected bool CanPress() { return isActiveAndEnabled && interactable; }
@@ -113,6 +114,8 @@ namespace UnityEngine.UI
 
         bool on;
         public ToggleEvent onValueChanged = new ToggleEvent();
+        // Toggles a prefab wires as one array are one ToggleGroup (set by Prefabs.Fill): turning one on turns the others off.
+        internal Toggle[] group;
 
         public bool isOn
         {
@@ -121,14 +124,15 @@ namespace UnityEngine.UI
             {
                 if (on == value) return;
                 on = value;
+                if (on && group != null) foreach (Toggle other in group) if (other != this) other.isOn = false;
                 onValueChanged.Invoke(on);
             }
         }
 
-        // Stand-in member: what a click on an active, interactable toggle does.
+        // Stand-in member: what a click on an active, interactable toggle does (in a group, an on toggle stays on).
         public void Press()
         {
-            if (CanPress()) isOn = !isOn;
+            if (CanPress() && !(on && group != null)) isOn = !isOn;
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) { Press(); }
@@ -164,7 +168,23 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IDragHandler
     {
         float vertical = 1f;
-        public RectTransform content { get; set; }
+        RectTransform contentValue;
+
+        // A prefab wires its scroll view's content to a child; a blank placeholder's gets a blank child.
+        public RectTransform content
+        {
+            get
+            {
+                if (contentValue == null && gameObject.placeholder)
+                {
+                    var go = new GameObject("Content", default(SceneManagement.Scene)) { placeholder = true };
+                    go.transform.SetParent(transform, false);
+                    contentValue = (RectTransform)go.transform;
+                }
+                return contentValue;
+            }
+            set { contentValue = value; }
+        }
 
         // 1 is the top, 0 the bottom; kept within the scroll range, as a clamped scroll view settles.
         public float verticalNormalizedPosition { get { return vertical; } set { vertical = Mathf.Clamp01(value); } }

@@ -1,7 +1,8 @@
 /*
- * One save slot: objects kept by key, saved together as JSON in <slot>.save under
- * persistentDataPath/<folder>. A value loaded from the file stays as JSON until GetData asks for it
- * with a type; from then on the same object is returned, so changes to it are saved with it.
+ * One save slot: values kept by key, saved together as JSON in <slot>.save under
+ * persistentDataPath/<folder>. A value is kept as JSON, as a database row is, whether it was loaded
+ * from the file or set, until GetData asks for it with a type; from then on the same object is
+ * returned, so changes to it are saved with it, until the next SetData stores a new copy.
  */
 using System;
 using System.Collections.Generic;
@@ -29,7 +30,7 @@ namespace EvtaRio.Library
 
         public void SetData(string pKey, object pData)
         {
-            dataDict[pKey] = pData;
+            dataDict[pKey] = JToken.FromObject(pData);
         }
 
         public T GetData<T>(string pKey)

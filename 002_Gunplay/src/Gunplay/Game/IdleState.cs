@@ -1039,6 +1039,8 @@ namespace Gunplay.Game
         {
             BasedController tempController = GameObjectHolder.Instance.BasedControllerManager.GetController((byte)0);
             BombHostage = tempController;
+            // Only SEND_BOMB has the bomb to play; in the other modes the forced win goes straight to the result.
+            DialogType = MatchData.Instance.GetStageGameMode() == GameMode.SEND_BOMB;
         }
     }
 

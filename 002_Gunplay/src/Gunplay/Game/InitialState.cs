@@ -30,6 +30,7 @@ namespace Gunplay.Game
 
             MatchData.Instance.InitFormationData();
             GameDataHolder.Instance.DoInitialization();
+            UIService.CleanFlyEffectLoopList();
 
             // The pool comes first: the HUD pools its "Miss" text.
             GameObjectHolder holder = GameObjectHolder.Instance;
