@@ -1,7 +1,7 @@
 // Stand-in for TrueSync's FP, TSMath and TSRandom: a Q32.32 fixed-point number in a long,
 // its math functions and a seeded deterministic random generator.
-// Sin/Cos/Tan/Asin/Acos/Atan2 compute through double and convert back (deterministic on one machine);
-// + - * / % Sqrt Round Floor Ceiling stay in integer arithmetic.
+// Sin/Cos/Acos compute through double and convert back (deterministic on one machine);
+// + - * / Sqrt Round stay in integer arithmetic.
 using System;
 
 namespace TrueSync
@@ -16,29 +16,24 @@ namespace TrueSync
 
         public static FP FromRaw(long pRaw) { FP r; r._serializedValue = pRaw; return r; }
 
-        public static readonly FP Zero = 0, One = 1, Half = FromRaw(OneRaw / 2), MaxValue = FromRaw(long.MaxValue), MinValue = FromRaw(long.MinValue);
-        public static readonly FP Pi = Math.PI, PiOver2 = Math.PI / 2, PiTimes2 = Math.PI * 2, Deg2Rad = Math.PI / 180, Rad2Deg = 180 / Math.PI;
-        public static readonly FP EN1 = FromRaw(OneRaw / 10), EN2 = FromRaw(OneRaw / 100), EN3 = FromRaw(OneRaw / 1000);
+        public static readonly FP Zero = 0, Half = FromRaw(OneRaw / 2), MaxValue = FromRaw(long.MaxValue), MinValue = FromRaw(long.MinValue);
+        public static readonly FP Deg2Rad = Math.PI / 180, Rad2Deg = 180 / Math.PI;
 
         public static implicit operator FP(int pValue) { return FromRaw((long)pValue << Shift); }
-        public static implicit operator FP(long pValue) { return FromRaw(pValue << Shift); }
         public static implicit operator FP(float pValue) { return (double)pValue; }
         public static implicit operator FP(double pValue) { return FromRaw((long)Math.Round(pValue * OneRaw)); }
         public static explicit operator int(FP pValue) { return (int)(pValue._serializedValue / OneRaw); }
-        public static explicit operator long(FP pValue) { return pValue._serializedValue / OneRaw; }
         public static explicit operator float(FP pValue) { return (float)(double)pValue; }
         public static explicit operator double(FP pValue) { return (double)pValue._serializedValue / OneRaw; }
 
         public float AsFloat() { return (float)this; }
         public int AsInt() { return (int)this; }
-        public long AsLong() { return (long)this; }
         public double AsDouble() { return (double)this; }
 
         public static FP operator +(FP a, FP b) { return FromRaw(a._serializedValue + b._serializedValue); }
         public static FP operator -(FP a, FP b) { return FromRaw(a._serializedValue - b._serializedValue); }
         public static FP operator -(FP a) { return FromRaw(-a._serializedValue); }
         public static FP operator *(FP a, FP b) { return FromRaw((long)(((Int128)a._serializedValue * b._serializedValue) >> Shift)); }
-        public static FP operator %(FP a, FP b) { return FromRaw(a._serializedValue % b._serializedValue); }
 
         // Division by zero gives the largest value of the dividend's sign (0 for 0/0), as floats give infinity.
         public static FP operator /(FP a, FP b)
@@ -61,9 +56,6 @@ namespace TrueSync
         public int CompareTo(FP pOther) { return _serializedValue.CompareTo(pOther._serializedValue); }
         public override string ToString() { return AsFloat().ToString(); }
 
-        public static FP Floor(FP a) { return FromRaw(a._serializedValue & ~(OneRaw - 1)); }
-        public static FP Ceiling(FP a) { return FromRaw((a._serializedValue + OneRaw - 1) & ~(OneRaw - 1)); }
-
         // Halves round to the even neighbour, as Math.Round and Mathf.Round do.
         public static FP Round(FP a)
         {
@@ -74,10 +66,6 @@ namespace TrueSync
         }
 
         public static FP Abs(FP a) { return a._serializedValue < 0 ? -a : a; }
-        public static int Sign(FP a) { return Math.Sign(a._serializedValue); }
-        public static FP Min(FP a, FP b) { return a < b ? a : b; }
-        public static FP Max(FP a, FP b) { return a > b ? a : b; }
-        public static FP Clamp(FP a, FP pMin, FP pMax) { return a < pMin ? pMin : a > pMax ? pMax : a; }
 
         // Integer square root of raw * 2^32, bit by bit.
         public static FP Sqrt(FP a)
@@ -103,19 +91,11 @@ namespace TrueSync
 
     public static class TSMath
     {
-        public static readonly FP Pi = FP.Pi, PiOver2 = FP.PiOver2, Deg2Rad = FP.Deg2Rad, Rad2Deg = FP.Rad2Deg;
+        public static readonly FP Deg2Rad = FP.Deg2Rad;
 
-        public static FP Sqrt(FP a) { return FP.Sqrt(a); }
-        public static FP Abs(FP a) { return FP.Abs(a); }
-        public static FP Min(FP a, FP b) { return FP.Min(a, b); }
-        public static FP Max(FP a, FP b) { return FP.Max(a, b); }
-        public static FP Clamp(FP a, FP pMin, FP pMax) { return FP.Clamp(a, pMin, pMax); }
         public static FP Sin(FP a) { return Math.Sin(a.AsDouble()); }
         public static FP Cos(FP a) { return Math.Cos(a.AsDouble()); }
-        public static FP Tan(FP a) { return Math.Tan(a.AsDouble()); }
-        public static FP Asin(FP a) { return Math.Asin(Math.Clamp(a.AsDouble(), -1, 1)); }
         public static FP Acos(FP a) { return Math.Acos(Math.Clamp(a.AsDouble(), -1, 1)); }
-        public static FP Atan2(FP y, FP x) { return Math.Atan2(y.AsDouble(), x.AsDouble()); }
     }
 
     // xorshift64* generator; TSRandom.Init() reseeds the shared instance with a fixed seed so a match replays.
@@ -140,10 +120,7 @@ namespace TrueSync
 
         // In [0, 1): the top 32 bits become the fraction.
         public FP NextFP() { return FP.FromRaw((long)(Next() >> 32)); }
-        public int NextInt(int pMin, int pMax) { return pMax <= pMin ? pMin : pMin + (int)(Next() % (ulong)((long)pMax - pMin)); }
 
-        public static FP Value { get { return instance.NextFP(); } }
-        public static int Range(int pMin, int pMax) { return instance.NextInt(pMin, pMax); }
         public static FP Range(FP pMin, FP pMax) { return pMin + (pMax - pMin) * instance.NextFP(); }
     }
 }

@@ -14,8 +14,8 @@ namespace TrueSync
 
         public static readonly TSVector zero = new TSVector(0, 0, 0), one = new TSVector(1, 1, 1);
         public static readonly TSVector up = new TSVector(0, 1, 0), down = new TSVector(0, -1, 0);
-        public static readonly TSVector right = new TSVector(1, 0, 0), left = new TSVector(-1, 0, 0);
-        public static readonly TSVector forward = new TSVector(0, 0, 1), back = new TSVector(0, 0, -1);
+        public static readonly TSVector right = new TSVector(1, 0, 0);
+        public static readonly TSVector forward = new TSVector(0, 0, 1);
         public static readonly TSVector InternalZero = zero;
 
         public FP sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -32,9 +32,6 @@ namespace TrueSync
         public static FP Dot(TSVector a, TSVector b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static TSVector Cross(TSVector a, TSVector b) { return new TSVector(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static FP Distance(TSVector a, TSVector b) { return (a - b).magnitude; }
-        public static TSVector Lerp(TSVector a, TSVector b, FP t) { return a + (b - a) * FP.Clamp(t, 0, 1); }
-        public static TSVector Scale(TSVector a, TSVector b) { return new TSVector(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static TSVector ClampMagnitude(TSVector v, FP pMax) { return v.sqrMagnitude > pMax * pMax ? v.normalized * pMax : v; }
 
         // Unsigned angle in degrees, 0 when either vector is zero.
         public static FP Angle(TSVector a, TSVector b)
@@ -45,10 +42,7 @@ namespace TrueSync
 
         public static TSVector operator +(TSVector a, TSVector b) { return new TSVector(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static TSVector operator -(TSVector a, TSVector b) { return new TSVector(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static TSVector operator -(TSVector a) { return new TSVector(-a.x, -a.y, -a.z); }
         public static TSVector operator *(TSVector a, FP s) { return new TSVector(a.x * s, a.y * s, a.z * s); }
-        public static TSVector operator *(FP s, TSVector a) { return a * s; }
-        public static TSVector operator /(TSVector a, FP s) { return new TSVector(a.x / s, a.y / s, a.z / s); }
         public static bool operator ==(TSVector a, TSVector b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(TSVector a, TSVector b) { return !(a == b); }
 
@@ -66,8 +60,6 @@ namespace TrueSync
         public FP x, y;
 
         public TSVector2(FP pX, FP pY) { x = pX; y = pY; }
-
-        public static readonly TSVector2 zero = new TSVector2(0, 0);
 
         public override string ToString() { return "(" + x + ", " + y + ")"; }
     }

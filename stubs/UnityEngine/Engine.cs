@@ -439,17 +439,10 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
-        public override bool keepWaiting { get { return Time.unscaledTime < until; } }
     }
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -458,23 +451,9 @@ namespace UnityEngine
         public bool MoveNext() { return keepWaiting; }
         public void Reset() { }
     }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -493,8 +472,6 @@ namespace UnityEngine
             this.routine = routine;
             this.methodName = methodName;
         }
-
-        internal bool Runs(IEnumerator pRoutine) { return routine == pRoutine; }
 
         internal void Stop()
         {
@@ -542,9 +519,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get { return deltaTime; } set { } }
-        public static float fixedTime { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -584,14 +558,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         internal bool IsLive { get { return data != null && data.loaded; } }
         public string name { get { return data?.name; } }
-        public int buildIndex { get { return data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return IsLive; } }
-        public bool IsValid() { return data != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            SceneData d = data;
-            return Engine.AllSceneObjects().Where(g => g.sceneValue.data == d && g.transform.parent == null).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object other) { return other is Scene s && s.data == data; }
@@ -605,13 +572,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
         public static Scene GetSceneByName(string name) { return new Scene(Engine.loadedScenes.Concat(Engine.pendingScenes).FirstOrDefault(s => s.name == name)); }
-        public static int sceneCount { get { return Engine.loadedScenes.Count; } }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (string.IsNullOrEmpty(sceneName)) Debug.LogError("Cannot load scene: Invalid scene name (empty string) and invalid build index -1");
             else Engine.QueueSceneLoad(sceneName, mode);
         }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(Engine.BuildScenes[sceneBuildIndex]); }
     }
 }

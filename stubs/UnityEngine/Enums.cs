@@ -1,4 +1,4 @@
-// Stand-in for Unity's input, platform, language, text-layout and object-flag enums (Unity's member names and values) and the Touch struct.
+// Stand-in for Unity's input, platform, language and text-layout enums (Unity's member names and values) and the Touch struct.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -38,15 +38,10 @@ namespace UnityEngine
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    [System.Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 }

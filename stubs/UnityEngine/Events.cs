@@ -8,27 +8,18 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-        public void RemoveAllListeners() { Listeners.Clear(); }
-        internal abstract List<Delegate> Listeners { get; }
-    }
+    public abstract class UnityEventBase { }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<Delegate> listeners = new List<Delegate>();
-        internal override List<Delegate> Listeners { get { return listeners; } }
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<Delegate> listeners = new List<Delegate>();
-        internal override List<Delegate> Listeners { get { return listeners; } }
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }

@@ -99,7 +99,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider?.transform; } }
     }
 
     public class Collision

@@ -185,14 +185,18 @@ namespace Gunplay.Tests
         }
 
         [Fact]
-        public void HubTutorialShowsOnceAndIsThenMarkedPassed()
+        public void StageTutorialShowsItsPhasesOnceAndIsThenMarkedPassed()
         {
-            string first = AtHub("look", "TutorialUI OnTouchScreen");
-            string second = AtHub("look");
+            string[] toFirstFight = { Launch, Launch, PressPlay, "", "", "", "CGUI OnTouchScreen", "CGUI OnTouchScreen", "",
+                "DialogUI OnTouchScreen", "DialogUI OnTouchScreen" };
+            string first = Play(toFirstFight.Concat(new[] { "look", "TutorialUI OnTouchScreen", "look", "TutorialUI OnTouchScreen", "" }).ToArray());
+            string second = Play(toFirstFight.Concat(new[] { "look" }).ToArray());
 
-            Assert.Contains("TutorialUI/HighlightParent/TUTMAINText: Open the world map to start your first mission.", first);
-            Assert.Equal(1, (int)Prefs["TutorialPassMainUI"]);
-            Assert.DoesNotContain("TUTMAINText", second);
+            Assert.Contains("TUT1Text: Move with the stick or the arrow keys.", first);
+            Assert.Contains("TUT3Text: Use skills when they are ready.", first);
+            Assert.Equal(1, (int)Prefs["TutorialPass1010001"]);
+            Assert.Contains("MissionStartUI/ConditionText", second);
+            Assert.DoesNotContain("TUT1Text", second);
         }
 
         [Fact]
