@@ -1,7 +1,7 @@
 /*
  * Sends a request DTO and hands the response DTO to the callback.
- * TO_LOCAL_EMULATOR: the request goes to NetworkSimulator, whose service emulators answer in place
- * of the servers. TO_INTERNET: the request class's [Server], [HTTPMethod] and [Route] attributes
+ * TO_LOCAL_EMULATOR (until SetMode says otherwise, as this build has no game servers): the request
+ * goes to NetworkSimulator, whose service emulators, started on first use, answer in place of the servers. TO_INTERNET: the request class's [Server], [HTTPMethod] and [Route] attributes
  * give the URL (web site of that server + route) and the verb; the body is the request as JSON,
  * coded by CryptographyHandler, and the answer is decoded and read back as TResponse. The callback
  * runs on the main thread; a failed request is logged and gets no callback.
@@ -23,7 +23,7 @@ namespace EvtaRio.Library
     {
         private static readonly HttpClient client = new HttpClient();
 
-        private TransmissionMode mode;
+        private TransmissionMode mode = TransmissionMode.TO_LOCAL_EMULATOR;
         private Dictionary<int, string> webSiteDictionary = new Dictionary<int, string>();
 
         public void SetMode(TransmissionMode pMode)
@@ -46,6 +46,7 @@ namespace EvtaRio.Library
         {
             if (mode == TransmissionMode.TO_LOCAL_EMULATOR)
             {
+                MonoBehaviorSingleton<NetworkSimulator>.Instance.InitIfNeeded(mode);
                 MonoBehaviorSingleton<NetworkSimulator>.Instance.SendRequest(pRequest, (pResponse) => pReceiveCallback((TResponse)pResponse));
             }
             else

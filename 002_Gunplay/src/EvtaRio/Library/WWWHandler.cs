@@ -1,7 +1,8 @@
 /*
- * Downloads a file by URL (http(s), or file:// and plain paths for local files) without blocking
- * the frame, then calls back on the main thread: pReceiveCallback with the file, or pFailCallback
- * (when given) if the download fails.
+ * Downloads a file by URL (http(s), or file:// and plain paths for local files), then calls back on
+ * the main thread in the next frame: pReceiveCallback with the file, or pFailCallback (when given)
+ * if the download fails. Game time here doesn't follow the clock, so the frame that starts a
+ * download waits for it, and a run plays the same way however long the download takes.
  */
 using System;
 using System.Collections;
@@ -33,10 +34,8 @@ namespace EvtaRio.Library
         {
             Uri uri = new Uri(pURL);
             Task<byte[]> task = uri.IsFile ? File.ReadAllBytesAsync(uri.LocalPath) : client.GetByteArrayAsync(uri);
-            while (!task.IsCompleted)
-            {
-                yield return null;
-            }
+            ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
+            yield return null;
 
             if (task.IsCompletedSuccessfully)
             {

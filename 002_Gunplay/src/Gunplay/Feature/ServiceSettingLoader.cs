@@ -7,7 +7,7 @@ namespace Gunplay.Feature
 {
     public class ServiceSettingLoader
     {
-        const string SERVICE_SETTING_URL = "http://fileserver.example/Gunplay/ServerConfigurations/";
+        static readonly string SERVICE_SETTING_URL = TextLoader.LoadJsonFile<GameConfig>( "GameConfig" ).GetNetworkConfig( "fileserver" ) + "/Gunplay/ServerConfigurations/";
         const string SERVICE_SETTING = "servicesetting.json";
         const string PROJECT_SETTING = "projectsetting.json";
 
