@@ -1,7 +1,8 @@
 /*
  * Sends a request DTO and hands the response DTO to the callback.
  * TO_LOCAL_EMULATOR (until SetMode says otherwise, as this build has no game servers): the request
- * goes to NetworkSimulator, whose service emulators, started on first use, answer in place of the servers. TO_INTERNET: the request class's [Server], [HTTPMethod] and [Route] attributes
+ * goes to NetworkSimulator, whose service emulators, started by the first request, answer in place
+ * of the servers. TO_INTERNET: the request class's [Server], [HTTPMethod] and [Route] attributes
  * give the URL (web site of that server + route) and the verb; the body is the request as JSON,
  * coded by CryptographyHandler, and the answer is decoded and read back as TResponse. The callback
  * runs on the main thread; a failed request is logged and gets no callback.
@@ -29,7 +30,6 @@ namespace EvtaRio.Library
         public void SetMode(TransmissionMode pMode)
         {
             mode = pMode;
-            MonoBehaviorSingleton<NetworkSimulator>.Instance.InitIfNeeded(pMode);
         }
 
         public void SetWebSiteDictionary(Dictionary<int, string> pWebSiteDictionary)
