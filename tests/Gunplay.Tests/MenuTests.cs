@@ -54,6 +54,30 @@ namespace Gunplay.Tests
         }
 
         [Fact]
+        public void FlyingToAnotherOpenBattlefieldSavesItAsTheLocationAndOpensItsStagesAndTheMapAnswersAfter()
+        {
+            EditSave(save =>
+            {
+                save["player"]["information"]["StageCompletedList"] = new JArray("1010001", "1010002");
+                save["player"]["information"]["BattlefieldCompletedList"] = new JArray("BF01");
+            });
+
+            string log = AtHub("MainUI OnWorldWarButton", "WorldWarUI OnLocationMark locationMarkPrefab(Clone)#2", "look",
+                "BattlefieldUI OnBackButton", "WorldWarUI OnLocationMark locationMarkPrefab(Clone)#2", "look");
+
+            Assert.Equal(2, Count(log, "BattlefieldUI/BattlefieldText: Old Refinery"));
+            Assert.Equal("BF02", (string)Prefs["CurrentLocation"]);
+        }
+
+        [Fact]
+        public void WorldWarMapShowsAfterTheActivityScreen()
+        {
+            string log = AtHub("MainUI OnActivityButton", "ActivityBattlefieldUI OnCloseButton", "MainUI OnWorldWarButton", "look");
+
+            Assert.Contains("locationMarkPrefab(Clone): Harbor District", log);
+        }
+
+        [Fact]
         public void AStageStaysLockedUntilItsLastStoryStageIsCompleted()
         {
             SetPref("CGCompleteBF01", 1);
@@ -113,6 +137,20 @@ namespace Gunplay.Tests
             Assert.Equal(7, (int)player["Materials"]["M01"]);
             Assert.Contains("ConfirmUI/contentText: Not enough money.", log);
             Assert.Contains("Reason: NOT_ENOUGH_CURRENCY", log);
+        }
+
+        [Fact]
+        public void ArmorTabShowsTheArmorsRowsAndBuysEquipsAndUpgradesArmor()
+        {
+            string log = AtHub("MainUI OnEquipButton", "EquipUI OnTabButton 1", "SimpleIconUI(Clone)#2 OnSimpleIcon", "EquipUI OnBuyButton", "key Space",
+                "EquipUI OnUpgradeButton", "EquipUpgradeUI OnUpgradeButton", "key Space", "EquipUpgradeUI OnCloseButton", "look");
+
+            Assert.Contains("EquipUI/DodgeRow/DodgeText: 10%", log);
+            Assert.DoesNotContain("AtkRow", log);
+            var player = Saved("player")["information"];
+            Assert.Equal("2002", (string)player["Members"][0]["Equip"]["Id"]);
+            Assert.Equal(2, (int)player["Members"][0]["Equip"]["Level"]);
+            Assert.Equal(300, (int)player["Currencies"]["0"]);
         }
 
         [Fact]

@@ -308,12 +308,13 @@ namespace Gunplay.Feature
         }
 
         /// <summary>
-        /// False when no activity is selected. Otherwise every battlefield in the current
-        /// activity's WarData must be completed, and an empty Battlefields array gives true.
+        /// False when no world war is selected (an activity stage's id is no war). Otherwise every
+        /// battlefield in the current war's WarData must be completed, and an empty Battlefields
+        /// array gives true.
         /// </summary>
         public bool IsAllBattlefieldCompleted()
         {
-            if (string.IsNullOrEmpty(BattleData.Instance.CurActivityID))
+            if (string.IsNullOrEmpty(BattleData.Instance.CurActivityID) || BattleData.Instance.CurActivityType != ActivityType.WORLD_WAR)
             {
                 return false;
             }
