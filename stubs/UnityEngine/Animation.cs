@@ -69,6 +69,11 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
+        /// <summary>The functions that its clip's animation events call, in order, comma-separated (a blank placeholder has no clip,
+        /// so the host gives a prefab's). One is sent to its object each frame that it runs: an event that stops the animator
+        /// (speed 0) holds the next back until it runs again.</summary>
+        public string events = "";
+        int eventsSent;
         public AnimatorUpdateMode updateMode { get; set; }
         public int layerCount { get { return 1 + states.Keys.Concat(weights.Keys).DefaultIfEmpty(0).Max(); } }
 
@@ -132,7 +137,10 @@ namespace UnityEngine
         }
         void IFrameStep.FrameStep()
         {
-            if (enabled) Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+            if (!enabled) return;
+            Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+            string[] names = events.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            if (speed > 0 && eventsSent < names.Length) gameObject.SendMessage(names[eventsSent++], null, SendMessageOptions.DontRequireReceiver);
         }
     }
 

@@ -250,7 +250,7 @@ namespace UnityEngine
             pendingScenes.Add(new SceneData { name = name, buildIndex = BuildScenes.IndexOf(name) });
         }
 
-        /// <summary>Loads a scene at once (the host's first scene); in-game loads wait for the end of the frame.</summary>
+        /// <summary>Loads a scene at once (the host's first scene); in-game loads wait for the start of the next frame.</summary>
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (mode == LoadSceneMode.Single)
@@ -406,6 +406,13 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop at the frame rate the game set.</summary>
         public static void RunFrame()
         {
+            // A load asked for in the last frame, or by input between frames, happens before this frame's time passes.
+            while (sceneLoads.Count > 0)
+            {
+                KeyValuePair<string, LoadSceneMode> load = sceneLoads[0];
+                sceneLoads.RemoveAt(0);
+                LoadScene(load.Key, load.Value);
+            }
             Time.Advance();
             RunStarts();
             Broadcast("FixedUpdate", mb => mb.started);
@@ -426,12 +433,6 @@ namespace UnityEngine
                 Object obj = destroyQueue[0];
                 destroyQueue.RemoveAt(0);
                 DestroyNow(obj);
-            }
-            while (sceneLoads.Count > 0)
-            {
-                KeyValuePair<string, LoadSceneMode> load = sceneLoads[0];
-                sceneLoads.RemoveAt(0);
-                LoadScene(load.Key, load.Value);
             }
             Input.EndFrame();
         }

@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             switch (path.Split('/')[0])
             {
-                case "Image": return typeof(Texture2D);
+                case "Image": return path == "Image/Resource/LevelUp" ? typeof(GameObject) : typeof(Texture2D); // the one prefab among the images
                 case "Audio": return typeof(AudioClip);
                 case "Font": return typeof(Font);
                 default: return typeof(Object);

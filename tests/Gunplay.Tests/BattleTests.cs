@@ -8,7 +8,7 @@ namespace Gunplay.Tests
 {
     /// <summary>The first stage (a deathmatch to 3 kills, 180 s) as a new install reaches it: sign-in, the battlefield's CG,
     /// the stage's dialog and tutorial, then Space closes the mission screen (Space is also the fire button).</summary>
-    public class BattleTests : GameRun
+    public class BattleTests : MenuRun
     {
         static readonly string[] ToMissionStart = { "", "", "LoginUI OnLoginClicked", "", "", "", "CGUI OnTouchScreen", "CGUI OnTouchScreen", "",
             "DialogUI OnTouchScreen", "DialogUI OnTouchScreen", "TutorialUI OnTouchScreen", "TutorialUI OnTouchScreen" };
@@ -31,9 +31,9 @@ namespace Gunplay.Tests
         JToken Player { get { return Saved("player")["information"]; } }
 
         [Fact]
-        public void FightLoadsTheStageSpawnsSquadAndEnemiesAndStartsTheClock()
+        public void FightLoadsTheStageSpawnsSquadAndEnemiesAndStartsTheClockWhenTheMissionScreenCloses()
         {
-            string log = Play(Lines(ToMissionStart, "look", "key Space", "", "look", "", "", "look"));
+            string log = Play(Lines(ToMissionStart.Take(10).ToArray(), Wait(20), ToMissionStart.Skip(10).ToArray(), "look", "key Space", "", "look", "", "", "look"));
 
             Assert.Contains("[scene] loaded Map01", log);
             Assert.Contains("[scene] loaded GamePlay (additive)", log);
@@ -44,14 +44,14 @@ namespace Gunplay.Tests
             Assert.Contains("TargetScheduleText: <color=#ff0000>0</color>/3", log);
             Assert.Contains("[look] Partner Camp0_Id2", log);
             float[] clock = Numbers(log, @"GameCountdownTimer: 02:(\d\d)");
-            Assert.True(clock.Length == 2 && clock[1] < clock[0], string.Join(",", clock));
+            Assert.True(clock.Length == 2 && clock[0] >= 57 && clock[1] < clock[0], string.Join(",", clock));
         }
 
         [Fact]
         public void StickMovesThePlayerAndTheFightIsWonAtTheKillGoal()
         {
             string log = Play(Lines(ToMissionStart, "key Space", "look", "Movement SetPosition 1 0", "Movement SetPosition 0 0", "look",
-                "key Space 20", "", "", "look", Wait(25), "look"));
+                "key Space 20", "look", "look", Wait(25), "look"));
 
             float[] playerX = Numbers(log, @"\[look\] Player \S+ at (-?[\d.]+),");
             Assert.True(playerX[1] - playerX[0] > 4, string.Join(",", playerX));
@@ -63,12 +63,15 @@ namespace Gunplay.Tests
         }
 
         [Fact]
-        public void WinIsSentToTheEmulatorWhichSavesTheRewardsAndContinueOpensTheStageList()
+        public void WinIsSentToTheEmulatorWhichSavesTheRewardsAndTheWinScreenCountsThemUpAndContinuesToTheStageList()
         {
-            string log = Play(Lines(Win, "look", "GameResultUI OnContinueButton", ""));
+            string log = Play(Lines(Win, "look", "key Space", ""));
 
             Assert.Contains("Gain Rewards", log);
             Assert.Contains("Win/stageRewardItemParent/BottomTextIconUI(Clone)/BottomText: x3", log);
+            Assert.Contains("Win/IntegrationText: Harbor Raid", log);
+            Assert.Contains("Win/CoinText: 100", log);
+            Assert.Contains("CharacterInformationUI(Clone)/EXPNum: EXP 50/100", log);
             Assert.Equal(1100, (int)Player["Currencies"]["0"]);
             Assert.Equal(13, (int)Player["Materials"]["M01"]);
             Assert.Equal(new[] { "1010001" }, Player["StageCompletedList"].ToObject<string[]>());
@@ -118,11 +121,48 @@ namespace Gunplay.Tests
         [InlineData("GameResultUI OnPlayAgainButton", "[scene] loaded GamePlay (additive)")]
         public void DebugWinKeyReachesTheResultWhoseButtonsLeadOn(string pButton, string pThen)
         {
-            string log = Play(Lines(ToMissionStart, "key Space", "key BackQuote", "", "DialogUI OnTouchScreen", "", "", pButton, ""));
+            string log = Play(Lines(ToMissionStart, "key Space", "key Space 20", "", "", "key BackQuote", "", "DialogUI OnTouchScreen", "", "", pButton, ""));
 
             string afterResult = log.Substring(log.IndexOf("[screen] GameResultUI(Clone) shown"));
             Assert.Contains(pThen, afterResult);
             Assert.Equal(new[] { "1010001" }, Player["StageCompletedList"].ToObject<string[]>());
+            Assert.DoesNotContain("Exception:", log);
+        }
+
+        [Fact]
+        public void ChaosStageIsWonThenTheNextBattleStartsWithNoKills()
+        {
+            EditSave(save =>
+            {
+                save["player"]["information"]["StageCompletedList"] = new JArray("1010001", "1010002");
+                save["player"]["information"]["BattlefieldCompletedList"] = new JArray("BF01");
+            });
+
+            string log = AtHub(Lines("MainUI OnWorldWarButton", "WorldWarUI OnLocationMark locationMarkPrefab(Clone)#2",
+                "StageItemUI(Clone)#1 OnStageItem", "StageInfoUI OnFightButton", Wait(3), "key Space", "", "look", "key Space 30", Wait(40), "key Space", "", "",
+                "StageItemUI(Clone)#2 OnStageItem", "StageInfoUI OnFightButton", Wait(3), "key Space", "", "look", "key Space 40", Wait(40), "DialogUI OnTouchScreen", "", ""));
+
+            Assert.Contains("TargetScheduleText: <color=#ff0000>0</color>/3", log);
+            Assert.Contains("TargetScheduleText: <color=#ff0000>0</color>/5", log);
+            Assert.Equal(new[] { "1010001", "1010002", "1020001", "1020002" }, Player["StageCompletedList"].ToObject<string[]>());
+            Assert.DoesNotContain("Exception:", log);
+        }
+
+        [Fact]
+        public void AWinIsPaidOnceHoweverManyKillsFollowTheGoal()
+        {
+            EditSave(save =>
+            {
+                save["player"]["information"]["StageCompletedList"] = new JArray("1010001", "1010002", "1020001");
+                save["player"]["information"]["BattlefieldCompletedList"] = new JArray("BF01");
+            });
+            SetPref("CurrentLocation", "BF02");
+
+            string log = AtHub(Lines("MainUI OnWorldWarButton", "WorldWarUI OnLocationMark locationMarkPrefab(Clone)#2",
+                "StageItemUI(Clone)#2 OnStageItem", "StageInfoUI OnFightButton", Wait(8), "key Space", "key Space 40", Wait(60)));
+
+            Assert.Equal(1, Count(log, "Gain Rewards"));
+            Assert.Equal(1300, (int)Player["Currencies"]["0"]);
         }
     }
 }

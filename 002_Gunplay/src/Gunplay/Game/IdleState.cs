@@ -738,6 +738,9 @@ namespace Gunplay.Game
         /// <param name="gameResult"></param>
         private void SlowChangeToNextState(GameResult gameResult)
         {
+            if (HasTrigger) { return; }
+            HasTrigger = true;
+
             if (DialogType)
             {
                 DialogType = false;
@@ -1039,8 +1042,8 @@ namespace Gunplay.Game
         {
             BasedController tempController = GameObjectHolder.Instance.BasedControllerManager.GetController((byte)0);
             BombHostage = tempController;
-            // Only SEND_BOMB has the bomb to play; in the other modes the forced win goes straight to the result.
-            DialogType = MatchData.Instance.GetStageGameMode() == GameMode.SEND_BOMB;
+            // The bomb plays where the camp-0 controller stands; a stage without one goes straight to the result.
+            if (tempController == null) { DialogType = false; }
         }
     }
 

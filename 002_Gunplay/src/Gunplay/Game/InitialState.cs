@@ -27,6 +27,11 @@ namespace Gunplay.Game
         {
             IsInit = false;
             AIController.HasStart = false;
+            // The kill and spawn counts are static; a new battle starts them from 0.
+            EnemyGroupObject.ResetEnemyID();
+            EnemyGroupObject.ResetCurModeAmount();
+            EnemyGroupObject.ResetElectrTowerNum();
+            EnemyGroupObject.ResetBOSSNum();
 
             MatchData.Instance.InitFormationData();
             GameDataHolder.Instance.DoInitialization();
@@ -37,12 +42,13 @@ namespace Gunplay.Game
             holder.Initialize();
 
             GameHUD gameHUD = UIManager.GetUI("GameHUD", UIManager.CanvasTarget.MAIN) as GameHUD;
-            gameHUD.DoInitialization();
-            UIManager.HideUI(gameHUD);
 
             holder.InitializeCamps();
             holder.InitializeScene();
             TrueSyncHolder.Instance.DoInitialization();
+            // The HUD's objective text counts the characters of the sync manager (CHAOS), so it comes after it.
+            gameHUD.DoInitialization();
+            UIManager.HideUI(gameHUD);
 
             holder.InitializeProjectiles();
             holder.InitializeGeneralBulletEffects();
