@@ -139,8 +139,9 @@ namespace UnityEngine
         {
             if (!enabled) return;
             Update(updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+            if (speed <= 0 || events.Length == 0) return;
             string[] names = events.Split(',', StringSplitOptions.RemoveEmptyEntries);
-            if (speed > 0 && eventsSent < names.Length) gameObject.SendMessage(names[eventsSent++], null, SendMessageOptions.DontRequireReceiver);
+            if (eventsSent < names.Length) gameObject.SendMessage(names[eventsSent++], null, SendMessageOptions.DontRequireReceiver);
         }
     }
 
