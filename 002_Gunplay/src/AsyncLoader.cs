@@ -5,10 +5,13 @@ using UnityEngine.SceneManagement;
 
 public class AsyncLoader : MonoBehaviorSingleton<AsyncLoader>
 {
+    private Coroutine load2SceneRoutine;
+
     public void Load2Scene(string sceneName1, string sceneName2)
     {
-        StopCoroutine("OnLoad2Scene");
-        StartCoroutine(OnLoad2Scene(sceneName1, sceneName2));
+        if (load2SceneRoutine != null)
+            StopCoroutine(load2SceneRoutine);
+        load2SceneRoutine = StartCoroutine(OnLoad2Scene(sceneName1, sceneName2));
     }
 
     private IEnumerator OnLoad2Scene(string sceneName1, string sceneName2)

@@ -264,6 +264,7 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) { coroutines.Where(c => c.methodName == methodName).ToList().ForEach(c => c.Stop()); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { coroutines.ToList().ForEach(c => c.Stop()); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
