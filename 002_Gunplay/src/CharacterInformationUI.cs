@@ -62,6 +62,7 @@ public class CharacterInformationUI : MonoBehaviour
             if (tempCurExp >= tempMaxExp)
             {
                 tempMaxExp = AllyService.GetMaxExp(tempCurExp);
+                maxExp = tempMaxExp;
                 //显示升级光效
                 if (levelUpEffect == null)
                 {
