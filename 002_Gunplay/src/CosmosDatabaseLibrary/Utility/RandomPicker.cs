@@ -11,7 +11,11 @@ namespace CosmosDatabaseLibrary.Utility
 
         public static T GetObject<T>(T[] pArguments)
         {
-            int tSelectedIndex = _random.Next(pArguments.Length);
+            int tSelectedIndex;
+            lock (_random)
+            {
+                tSelectedIndex = _random.Next(pArguments.Length);
+            }
             return pArguments[tSelectedIndex];
         }
 
