@@ -23,6 +23,10 @@ namespace CynoFen
         {
             get
             {
+                if (mainUICamera == null)
+                {
+                    return Input.mousePosition;
+                }
                 Vector3 mouse = mainUICamera.ScreenToWorldPoint(Input.mousePosition);
                 return mouse;
             }
@@ -32,10 +36,12 @@ namespace CynoFen
         protected void Start()
         {
             rectTransform = GetComponent<RectTransform>();
-            // A Screen Space Overlay canvas has no world camera, so the main camera is used
-            // instead.
-            mainUICamera = transform.root.GetComponent<Canvas>().worldCamera;
-            if (mainUICamera == null)
+            // A Screen Space Overlay canvas has no world camera, so screen coordinates are used
+            // directly; for other canvases without one, the main camera is used instead.
+            Canvas canvas = transform.root.GetComponent<Canvas>();
+            bool overlay = canvas.renderMode == RenderMode.ScreenSpaceOverlay;
+            mainUICamera = overlay ? null : canvas.worldCamera;
+            if (mainUICamera == null && !overlay)
             {
                 mainUICamera = Camera.main;
             }
