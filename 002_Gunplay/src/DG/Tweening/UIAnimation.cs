@@ -78,7 +78,7 @@ namespace DG.Tweening
             if (!Application.isEditor)
                 return;
 
-            if (!Application.isPlaying)
+            if (Application.isPlaying)
                 return;
 
             for (int i = 0; i < animDataArray.Length; i++) {
