@@ -63,7 +63,8 @@ public class DebugCharacter : MonoBehaviour {
     private GameObject weaponGobj;
     private GameObject castSpawnerGobj;
     /// <summary>
-    /// Holds only the latest projectile. PlayHitAndAOE reads this object and then destroys it.
+    /// Holds the latest projectile; a projectile's hit callback first sets it to that projectile.
+    /// PlayHitAndAOE reads this object and then destroys it.
     /// </summary>
     private GameObject FlyParticleGobj;
     private GameObject DropBuffEffectGobj;
@@ -71,10 +72,11 @@ public class DebugCharacter : MonoBehaviour {
     private GameObject HitSpawnerGobj;
     private GameObject AOEParticleGobj;
     /// <summary>
-    /// First set to the loop spawner instance, then overwritten by each loop particle that spawner
-    /// emits. Stop Loop therefore destroys whichever object was assigned last.
+    /// Holds the loop spawner instance, and LoopParticleGobjList the loop particles it emits.
+    /// StopLoop destroys both.
     /// </summary>
     private GameObject LoopSpawnerGobj;
+    private List<GameObject> LoopParticleGobjList = new List<GameObject>();
 
     // Scripts:
     private CharacterInputController charInputController;
@@ -114,8 +116,8 @@ public class DebugCharacter : MonoBehaviour {
     // Delegate:
     private System.Action PlayFlyParticleAction;
     /// <summary>
-    /// Cached in Start, so the same delegate instances are subscribed to the spawner and projectile
-    /// callbacks.
+    /// Cached in Start, so the same delegate instances are subscribed to the spawner callbacks and
+    /// invoked by the projectile callbacks.
     /// </summary>
     private System.Action PlayHitAndAOEAction;
 
@@ -205,19 +207,19 @@ public class DebugCharacter : MonoBehaviour {
 
     void CheckSpawners()
     {
-        if (CastSpawner.GetComponent<ParticleSpawner>() == null)
+        if (CastSpawner != null && CastSpawner.GetComponent<ParticleSpawner>() == null)
         {
             CastSpawner = null;
             Debug.LogError("CastSpawner didn't have ParticleSpawner attached!");
         }
 
-        if (HitSpawner.GetComponent<ParticleSpawner>() == null)
+        if (HitSpawner != null && HitSpawner.GetComponent<ParticleSpawner>() == null)
         {
             HitSpawner = null;
             Debug.LogError("HitSpawner didn't have ParticleSpawner attached!");
         }
 
-        if (LoopSpawner.GetComponent<ParticleSpawner>() == null)
+        if (LoopSpawner != null && LoopSpawner.GetComponent<ParticleSpawner>() == null)
         {
             LoopSpawner = null;
             Debug.LogError("LoopSpawner didn't have ParticleSpawner attached!");
@@ -381,7 +383,7 @@ public class DebugCharacter : MonoBehaviour {
         // Skill
         if (GUILayout.Button("Play Skill", _Style))
         {
-            if (CastSpawner)
+            if (CastSpawner && enemyGobj != null)
             {
                 // The character turns to face the enemy before casting.
                 charGobj.transform.LookAt(enemyGobj.transform);
@@ -403,10 +405,7 @@ public class DebugCharacter : MonoBehaviour {
         // Stop Skill
         if (GUILayout.Button("Stop Loop", _Style))
         {
-            if (LoopSpawnerGobj != null)
-            {
-                Destroy(LoopSpawnerGobj);
-            }
+            StopLoop();
         }
 
         if (GUILayout.Button("Skill Camera", _Style))
@@ -559,7 +558,8 @@ public class DebugCharacter : MonoBehaviour {
             _Collider.isTrigger = true;
             var _DebugFly = FlyParticleGobj.AddComponent<DebugFly>();
             _DebugFly.targetPos = enemyGobj.transform.position;
-            _DebugFly.TriggerEnterCallBack += PlayHitAndAOEAction;
+            var _FlyGobj = FlyParticleGobj;
+            _DebugFly.TriggerEnterCallBack += () => { FlyParticleGobj = _FlyGobj; PlayHitAndAOEAction(); };
             _DebugFly.flyMode = flyMode;
             _DebugFly.FlyType = true;
             _DebugFly.targetGobj = enemyGobj;
@@ -593,13 +593,13 @@ public class DebugCharacter : MonoBehaviour {
 
     private void PlayNextLoopEffect(ParticleSpawner pSpawner, ParticleSetting pParticleSetting)
     {
-        // This overwrites LoopSpawnerGobj, so Stop Loop then removes the latest loop particle
-        // rather than the spawner.
-        LoopSpawnerGobj = Instantiate(pParticleSetting.Prefab);
+        // The particle is kept in the list, so LoopSpawnerGobj still holds the spawner for StopLoop.
+        var _LoopParticleGobj = Instantiate(pParticleSetting.Prefab);
+        LoopParticleGobjList.Add(_LoopParticleGobj);
 
-        AttachParticleToModelPos(enemyGobj, pParticleSetting, LoopSpawnerGobj);
+        AttachParticleToModelPos(enemyGobj, pParticleSetting, _LoopParticleGobj);
 
-        var _ParticleSystemArray = LoopSpawnerGobj.GetComponentsInChildren<ParticleSystem>();
+        var _ParticleSystemArray = _LoopParticleGobj.GetComponentsInChildren<ParticleSystem>();
         for (int _Index = 0; _Index < _ParticleSystemArray.Length; _Index++)
         {
             _ParticleSystemArray[_Index].Play();
@@ -636,10 +636,7 @@ public class DebugCharacter : MonoBehaviour {
         }
         if (LoopSpawner != null)
         {
-            if (LoopSpawnerGobj != null)
-            {
-                Destroy(LoopSpawnerGobj);
-            }
+            StopLoop();
 
             // A hit also replaces any running loop spawner. Each particle it emits goes to
             // PlayNextLoopEffect on the enemy.
@@ -650,6 +647,19 @@ public class DebugCharacter : MonoBehaviour {
             _Script.OnParticleSpawnCallback += PlayNextLoopEffect;
             _Script.BeginSpawn();
         }
+    }
+
+    private void StopLoop()
+    {
+        if (LoopSpawnerGobj != null)
+        {
+            Destroy(LoopSpawnerGobj);
+        }
+        for (int _Index = 0; _Index < LoopParticleGobjList.Count; _Index++)
+        {
+            Destroy(LoopParticleGobjList[_Index]);
+        }
+        LoopParticleGobjList.Clear();
     }
 
     #endregion
@@ -713,10 +723,18 @@ public class DebugCharacter : MonoBehaviour {
 
     IEnumerator DownloadFile(string fileName)
     {
-        // Waits for the request to finish, then saves the response text under the same file name.
+        // Waits for the request to finish, then saves the response text under the same file name
+        // when the request succeeded.
         WWW _Www = new WWW(GetUrl(fileName));
         yield return _Www;
-        SaveToLocal(fileName, _Www.text);
+        if (string.IsNullOrEmpty(_Www.error))
+        {
+            SaveToLocal(fileName, _Www.text);
+        }
+        else
+        {
+            Debug.LogError(_Www.error);
+        }
     }
 
     private void SaveToLocal(string fileName, string contents)   // オフライン保存処理
