@@ -24,6 +24,9 @@ public class DebugDropBuff : MonoBehaviour
     public void Start()
     {
         nowPos = gameObject.transform.position;
+        posx = nowPos.x;
+        posy = nowPos.y;
+        posz = nowPos.z;
         gameObject.AddComponent<Rigidbody>();
         ps = gameObject.GetComponentInChildren<ParticleSystem>();
     }
