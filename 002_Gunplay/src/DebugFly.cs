@@ -19,6 +19,8 @@ public class DebugFly : MonoBehaviour
     public void Start()
     {
         nowPos = gameObject.transform.position;
+        posx = nowPos.x;
+        posy = nowPos.y;
         gameObject.AddComponent<Rigidbody>();
     }
 
