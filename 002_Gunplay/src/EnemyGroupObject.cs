@@ -314,10 +314,14 @@ public class EnemyGroupObject : MonoBehaviour
                 CharController.GetComponentInChildren<AnimationLoader>().UseIdGetActionTypeToSetCharacterAnimator(CharController.ID);
                 if (IsBOSS)
                 {
-                    Transform trans = Object.Instantiate(CharController.StateController.HeadAnchor);
-                    trans.SetParent(CharController.StateController.HeadAnchor.parent,false);
-                    trans.name = "BOSSIconHeadAnchor";
-                    trans.position = new UnityEngine.Vector3(trans.position.x, trans.position.y+8, trans.position.z);
+                    Transform trans = CharController.StateController.HeadAnchor.parent.Find("BOSSIconHeadAnchor");
+                    if (trans == null)
+                    {
+                        trans = Object.Instantiate(CharController.StateController.HeadAnchor);
+                        trans.SetParent(CharController.StateController.HeadAnchor.parent,false);
+                        trans.name = "BOSSIconHeadAnchor";
+                        trans.position = new UnityEngine.Vector3(trans.position.x, trans.position.y+8, trans.position.z);
+                    }
                     GameHUD gameHUD = UIManager.GetUI("GameHUD", UIManager.CanvasTarget.MAIN) as GameHUD;
                     gameHUD.CreateBOSSIcon(trans);
                 }
