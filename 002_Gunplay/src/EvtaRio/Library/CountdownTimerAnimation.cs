@@ -35,6 +35,7 @@ namespace EvtaRio.Library
         public void SetUnlimitTime()
         {
             IsUnlimitTime = true;
+            DestroyTimer();
             FindTextCompomentIfNeeded();
             Description.text = "--:--";
         }
