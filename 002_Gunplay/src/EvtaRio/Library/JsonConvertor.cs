@@ -37,7 +37,7 @@ namespace EvtaRio.Library
             // The value must arrive as a JSON string such as "2,3,5", not as a JSON array token.
             if (!(reader.Value is string))
             {
-                throw new FormatException(string.Format("Data {0} should be string type, not {1} type", reader.Value, reader.Value.GetType().Name));
+                throw new FormatException(string.Format("Data {0} should be string type, not {1} type", reader.Value, reader.Value == null ? "null" : reader.Value.GetType().Name));
             }
 
             var stringSplit = (string)reader.Value;
@@ -200,7 +200,7 @@ namespace EvtaRio.Library
 
             foreach (KeyValuePair<string, string> data in inputDict)
             {
-                float probability = float.Parse(data.Value);
+                float probability = float.Parse(data.Value, System.Globalization.CultureInfo.InvariantCulture);
                 result.Add(new ProbabilityItem(probability, data.Key));
             }
 
