@@ -468,6 +468,10 @@ namespace EvtaRio.Library
 
             Texture2D texture = new Texture2D(1, 1);
             bool bLoaded = ImageConversion.LoadImage(texture, pngbytes);
+            if (!bLoaded)
+            {
+                UnityEngine.Object.DestroyImmediate(texture);
+            }
             return bLoaded ? texture : null;
         }
 
