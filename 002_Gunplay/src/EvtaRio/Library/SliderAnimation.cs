@@ -85,7 +85,7 @@ namespace EvtaRio.Library
             {
                 return;
             }
-            slider.value = originalValue + gapValue * (timer / animationTime);
+            slider.value = animationTime > 0 ? originalValue + gapValue * (timer / animationTime) : targetValue;
             if (timer >= animationTime)
             {
                 slider.value = targetValue;
