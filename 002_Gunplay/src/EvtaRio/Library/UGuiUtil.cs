@@ -145,7 +145,8 @@ namespace EvtaRio.Library
             {
                 return null;
             }
-            return child.gameObject.GetComponent<Sprite>();
+            UnityEngine.UI.Image image = child.gameObject.GetComponent<Image>();
+            return null == image ? null : image.sprite;
         }
 
         //-----------------------------------------
