@@ -20,7 +20,7 @@ namespace EvtaRio.Library
             }
             else
             {
-                string.Format("Don't support this anchor (min: {0}, max: {1}", pUIAnchor.anchorMin, pUIAnchor.anchorMax);
+                Debug.LogWarning(string.Format("Don't support this anchor (min: {0}, max: {1}", pUIAnchor.anchorMin, pUIAnchor.anchorMax));
             }
             return new Vector2(_x, _y);
         }
