@@ -402,6 +402,7 @@ namespace UnityEngine
     {
         Mesh meshValue;
         public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } set { meshValue = value; } }
+        public Mesh sharedMesh { get { return meshValue; } set { meshValue = value; } }
     }
 
     public class TextMesh : Component

@@ -19,9 +19,9 @@ namespace EvtaRio.Library
             MeshFilter meshFilter = trans.GetComponent<MeshFilter>();
             if (meshFilter != null)
             {
-                // Reading mesh rather than sharedMesh makes Unity give this filter its own mesh
+                // Reading sharedMesh rather than mesh avoids Unity giving this filter its own mesh
                 // instance.
-                total += meshFilter.mesh.vertexCount;
+                total += meshFilter.sharedMesh != null ? meshFilter.sharedMesh.vertexCount : 0;
             }
 
             SkinnedMeshRenderer skinnedMeshRenderer = trans.GetComponent<SkinnedMeshRenderer>();
