@@ -735,6 +735,7 @@ public class DebugCharacter : MonoBehaviour {
         {
             Debug.LogError(_Www.error);
         }
+        _Www.Dispose();
     }
 
     private void SaveToLocal(string fileName, string contents)   // オフライン保存処理

@@ -412,7 +412,7 @@ namespace UnityEngine
 
     // ---- downloads ----------------------------------------------------------------------------------------------
     /// <summary>A request read on a background task: file:// URLs and plain paths from disk, http(s) through HttpClient.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient http = new HttpClient();
         readonly string url;
@@ -471,6 +471,7 @@ namespace UnityEngine
                 return bundle ?? (bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url) });
             }
         }
+        public void Dispose() { data = null; }
     }
 
     /// <summary>Unity's download cache: what LoadFromCacheOrDownload fetched, by URL and version, for this run.</summary>

@@ -49,6 +49,7 @@ namespace EvtaRio.Library
             {
                 Debug.LogError("WWW Call Error:" + _www.error);
             }
+            _www.Dispose();
         }
         //===============================================================
     }
