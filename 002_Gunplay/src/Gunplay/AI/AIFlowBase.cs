@@ -111,7 +111,7 @@ namespace Gunplay.AI {
         /// </summary>
         protected BasedController NearestAllyBannerController {
             get {
-                var list = BasedControllerManager.Instance.Controllers.FindAll(d => (d as BannerController).IsAllyBanner(controller.Character.Camp));
+                var list = BasedControllerManager.Instance.Controllers.FindAll(d => d is BannerController && (d as BannerController).IsAllyBanner(controller.Character.Camp));
                 List<BannerController> list2 = new List<BannerController>();
                 foreach (var item in list) {
                     var ctrl = item as BannerController;
@@ -128,7 +128,7 @@ namespace Gunplay.AI {
         /// </summary>
         protected BasedController NearestEnemyBannerController {
             get {
-                var list = BasedControllerManager.Instance.Controllers.FindAll(d => (d as BannerController).IsEmemyBanner(controller.Character.Camp));
+                var list = BasedControllerManager.Instance.Controllers.FindAll(d => d is BannerController && (d as BannerController).IsEmemyBanner(controller.Character.Camp));
                 List<BannerController> list2 = new List<BannerController>();
                 foreach (var item in list) {
                     var ctrl = item as BannerController;
@@ -145,7 +145,7 @@ namespace Gunplay.AI {
         /// </summary>
         protected BasedController NearestUninhabitedBannerController {
             get {
-                var list = BasedControllerManager.Instance.Controllers.FindAll(d => (d as BannerController).IsCanInteractive(controller.Character.Camp));
+                var list = BasedControllerManager.Instance.Controllers.FindAll(d => d is BannerController && (d as BannerController).IsCanInteractive(controller.Character.Camp));
                 List<BannerController> list2 = new List<BannerController>();
                 foreach (var item in list) {
                     var ctrl = item as BannerController;
@@ -162,7 +162,7 @@ namespace Gunplay.AI {
         /// </summary>
         protected BasedController NearestCanOccupiedBannerController {
             get {
-                var list = BasedControllerManager.Instance.Controllers.FindAll(d => (d as BannerController).IsCanInteractive(controller.Character.Camp));
+                var list = BasedControllerManager.Instance.Controllers.FindAll(d => d is BannerController && (d as BannerController).IsCanInteractive(controller.Character.Camp));
                 List<BannerController> list2 = new List<BannerController>();
                 foreach (var item in list) {
                     var ctrl = item as BannerController;
