@@ -69,7 +69,10 @@ namespace Gunplay.AI
             // 流程創建
             if (isAddMode == false)  // 非追加模式 (覆蓋第一條)
             {
-                listFlow[0] = new Flow();
+                if (listFlow.Count == 0)
+                    listFlow.Add(new Flow());
+                else
+                    listFlow[0] = new Flow();
                 flow = listFlow[0];
             }
 
