@@ -64,7 +64,7 @@ namespace Gunplay.Character
             var bone = transform.FindBone("Bip001 Spine1");
             if (null != bone)
             {
-                WaistAnchor.localPosition = new Vector3(bone.transform.position.x - gameObject.transform.position.x, bone.transform.position.y+0.4f, bone.transform.position.z - gameObject.transform.position.z);
+                WaistAnchor.localPosition = new Vector3(bone.transform.position.x - gameObject.transform.position.x, bone.transform.position.y - gameObject.transform.position.y + 0.4f, bone.transform.position.z - gameObject.transform.position.z);
             }
 
             if (GameObjectHolder.Instance.ObjectPool != null)
@@ -101,6 +101,22 @@ namespace Gunplay.Character
 
                     PlayerMark = null;
                 }
+
+                if (PlayerAtkRange != null)
+                {
+                    PlayerAtkRange.transform.SetParent(null);
+                    GameObjectHolder.Instance.ObjectPool.ReturnObjectToPool(PlayerAtkRange);
+
+                    PlayerAtkRange = null;
+                }
+
+                if (Shadow != null)
+                {
+                    Shadow.transform.SetParent(null);
+                    GameObjectHolder.Instance.ObjectPool.ReturnObjectToPool(Shadow);
+
+                    Shadow = null;
+                }
             }
         }
 
@@ -117,6 +133,11 @@ namespace Gunplay.Character
             if ((null == GroundTarget) && (null != GameObjectHolder.Instance.ObjectPool))
             {
                 GroundTarget = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(GameObjectHolder.GroundTargetName);
+            }
+
+            if (null == GroundTarget)
+            {
+                return;
             }
 
             GroundTarget.SetActive(true);
@@ -423,6 +444,7 @@ namespace Gunplay.Character
             CharacterAnimator.SetFloat("ReloadTime", finalTime / reTime);
             CharacterAnimator.Update(0);
 
+            CancelInvoke("StopReload");
             Invoke("StopReload", reTime);
         }
 
