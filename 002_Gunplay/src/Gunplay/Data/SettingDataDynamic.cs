@@ -60,7 +60,7 @@ namespace Gunplay.Data
                 SetLanguage((Language)languageKey);
             }
 
-            realtimeShadowMode = true;
+            realtimeShadowMode = PlayerPrefsManager.GetOrCreateKey<bool>(REALTIME_SHADOW_KEY, true);
             // Applies the loaded states so playback matches the saved choices from the start.
             NotifyChangedAudio();
             NotifyChangedMusic();
