@@ -60,7 +60,7 @@ namespace Gunplay.DataTransferObject
             if (!string.IsNullOrEmpty(FailData))
             {
                 Dictionary<string, int> resources = JsonConvert.DeserializeObject<Dictionary<string, int>>(FailData);
-                foreach (var item in resources)
+                foreach (var item in resources ?? new Dictionary<string, int>())
                 {
                     ResourceKey key = ResourceKeyParser.GetResourceKey(item.Key);
                     selType = key.Type;
