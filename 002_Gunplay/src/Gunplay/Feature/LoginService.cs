@@ -126,7 +126,8 @@ namespace Gunplay.Feature
                      {
                          Debug.Log(string.Format("Player Name Change Result: {0}", pPlayerDataResponse.Result));
 
-                         MainData.Instance.SetPlayerName(pNewName);
+                         if (pPlayerDataResponse.Result)
+                             MainData.Instance.SetPlayerName(pNewName);
 
                          if (pNameChangeCallback != null)
                              pNameChangeCallback.Invoke();
