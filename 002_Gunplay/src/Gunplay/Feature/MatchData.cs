@@ -519,7 +519,10 @@ namespace Gunplay.Feature
             for (int j = 0; j < infoIDList.Count; j++)
             {
                 StageRandomBuffData data = StageRandomBuffDataManager.Instance.Find(infoIDList[j]);
-                result.Add(data.SkillID);
+                if (data != null)
+                {
+                    result.Add(data.SkillID);
+                }
             }
             return result;
         }
