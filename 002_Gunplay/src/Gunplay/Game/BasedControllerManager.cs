@@ -14,6 +14,11 @@ namespace Gunplay.Game
 
         public BasedControllerManager()
         {
+            this.Controllers = new List<BasedController>();
+        }
+
+        private void Awake()
+        {
             if (Instance != null && Instance != this)
             {
                 Destroy(gameObject);
@@ -22,7 +27,6 @@ namespace Gunplay.Game
             {
                 Instance = this;
             }
-            this.Controllers = new List<BasedController>();
         }
 
         /// <summary>
