@@ -81,6 +81,10 @@ namespace Gunplay.Game
             }
 
             StopFollow();
+            if (null != moveTween)
+            {
+                moveTween.Kill();
+            }
             
             Vector3 tPosition = EvtaRio.Library.CameraUtility.GetCameraPositionWillLookTargetAtCenter(MainCamera,
                     pTarget, DistanceWithTarget);
