@@ -129,7 +129,8 @@ namespace Gunplay.Game
             {
                 var Name = string.Format("Camp{0}", i.ToString());
                 CampComposition _Camps = new CampComposition();
-                var Camp = this.gameObject.transform.Find(Name).gameObject;
+                var CampTransform = this.gameObject.transform.Find(Name);
+                var Camp = CampTransform != null ? CampTransform.gameObject : null;
                 if (Camp==null)
                     break;
                 for (int j = 0; j < Camp.transform.childCount; j++)
@@ -186,6 +187,7 @@ namespace Gunplay.Game
                         vehicleSpawnColliders[vehicleIndex] = col;
                         ++vehicleIndex;
                     }
+                    System.Array.Resize(ref vehicleSpawnColliders, vehicleIndex);
                     _Camps.VehicleSpawnRanges = vehicleSpawnColliders;
                 }
 
@@ -281,6 +283,8 @@ namespace Gunplay.Game
             {
                 campComposition = Camps[i] as CampComposition;
                 vehicleSpawnColliders = campComposition.VehicleSpawnRanges;
+                if (vehicleSpawnColliders == null)
+                    continue;
                 for (int j = 0; j < vehicleSpawnColliders.Length; j++)
                 {
                     vehicleSpawner = vehicleSpawnColliders[j].GetComponent<VehicleSpawner>();
