@@ -87,7 +87,7 @@ namespace Gunplay.Game
             FP moveDistanceZ = this.MovementInput.Z * (this.Speed * pDeltaTime);
 
             //自動移動中的話強制停下
-            if (this.Agent != null && this.Agent.isActiveAndEnabled && (moveDistanceX + moveDistanceZ) != 0)
+            if (this.Agent != null && this.Agent.isActiveAndEnabled && (moveDistanceX != 0 || moveDistanceZ != 0))
             {
                 this.Agent.Stop();
                 this.Agent.ResetPath();
