@@ -2054,7 +2054,9 @@ namespace Gunplay.Game
             reviveEffect = obj;
             obj.transform.position = gameObject.transform.position;
             obj.transform.SetParent(gameObject.transform);
-            ParticleSystemAnimation pos = reviveEffect.AddComponent<ParticleSystemAnimation>();
+            ParticleSystemAnimation pos = reviveEffect.GetComponent<ParticleSystemAnimation>();
+            if (pos == null)
+                pos = reviveEffect.AddComponent<ParticleSystemAnimation>();
             obj.layer = LayerMask.NameToLayer("PROJECTILE_1");
             pos.time = 0.8f;
             ParticleSystem ps = obj.GetComponentInChildren<ParticleSystem>();

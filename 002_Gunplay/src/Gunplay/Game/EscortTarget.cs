@@ -210,7 +210,7 @@ namespace Gunplay.Game
 
         private void Update()
         {
-            if (Input.GetKeyDown(KeyCode.V))
+            if (UnityEngine.Debug.isDebugBuild && Input.GetKeyDown(KeyCode.V))
             {
                 animator.SetBool("Death", true);
                 escortTargetAnimType = EscortTargetAnimType.Death;
@@ -252,7 +252,9 @@ namespace Gunplay.Game
             //=====位置=====//
             var cache = GameObjectHolder.Instance.GetNextSkillHitCacheObject(GameObjectHolder.ReviveName);
             cache.transform.position = gameObject.transform.position;
-            var UIPSA = cache.AddComponent<ParticleSystemAnimation>();
+            var UIPSA = cache.GetComponent<ParticleSystemAnimation>();
+            if (UIPSA == null)
+                UIPSA = cache.AddComponent<ParticleSystemAnimation>();
             cache.layer = LayerMask.NameToLayer("PROJECTILE_1");
             UIPSA.time = 0.8f;
             var particle = cache.GetComponentInChildren<ParticleSystem>();

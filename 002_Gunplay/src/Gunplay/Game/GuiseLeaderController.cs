@@ -76,7 +76,9 @@ namespace Gunplay.Game
             GuiseLeaderEvent EventData = eventData as GuiseLeaderEvent;
             GameObject particleSystemObj = GameObjectHolder.Instance.GetNextSkillHitCacheObject(GameObjectHolder.ReviveName);
             particleSystemObj.transform.position = this.gameObject.transform.position;
-            ParticleSystemAnimation UIPSA = particleSystemObj.AddComponent<ParticleSystemAnimation>();
+            ParticleSystemAnimation UIPSA = particleSystemObj.GetComponent<ParticleSystemAnimation>();
+            if (UIPSA == null)
+                UIPSA = particleSystemObj.AddComponent<ParticleSystemAnimation>();
             particleSystemObj.layer = LayerMask.NameToLayer("PROJECTILE_1");
             UIPSA.time = 0.8f;
             ParticleSystem particleSystem = particleSystemObj.GetComponentInChildren<ParticleSystem>();
@@ -89,7 +91,9 @@ namespace Gunplay.Game
                 this.gameObject.transform.position = NextPosition;
                 GameObject particleSystemObjNew = GameObjectHolder.Instance.GetNextSkillHitCacheObject(GameObjectHolder.ReviveName);
                 particleSystemObjNew.transform.position = this.gameObject.transform.position;
-                ParticleSystemAnimation UIPSANew = particleSystemObjNew.AddComponent<ParticleSystemAnimation>();
+                ParticleSystemAnimation UIPSANew = particleSystemObjNew.GetComponent<ParticleSystemAnimation>();
+                if (UIPSANew == null)
+                    UIPSANew = particleSystemObjNew.AddComponent<ParticleSystemAnimation>();
                 particleSystemObjNew.layer = LayerMask.NameToLayer("PROJECTILE_1");
                 UIPSANew.time = 0.8f;
                 ParticleSystem particleSystemNew = particleSystemObjNew.GetComponentInChildren<ParticleSystem>();

@@ -541,7 +541,9 @@ namespace Gunplay.Game
             // 啟用動畫並設定位置
             GameObject UIParticle = GameObjectHolder.Instance.GetNextSkillHitCacheObject(GameObjectHolder.ReviveName);
             UIParticle.transform.position = this.gameObject.transform.position;
-            ParticleSystemAnimation UIPSA = UIParticle.AddComponent<ParticleSystemAnimation>();
+            ParticleSystemAnimation UIPSA = UIParticle.GetComponent<ParticleSystemAnimation>();
+            if (UIPSA == null)
+                UIPSA = UIParticle.AddComponent<ParticleSystemAnimation>();
             UIParticle.layer = LayerMask.NameToLayer("PROJECTILE_1");
             UIPSA.time = 0.8f;
             ParticleSystem m_particle = UIParticle.GetComponentInChildren<ParticleSystem>();
