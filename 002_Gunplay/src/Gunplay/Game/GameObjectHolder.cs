@@ -1027,7 +1027,7 @@ public class GameObjectHolder
                 }
 
                 EffectData effectData = null;
-                if (CynoFen.StaticBase<int, EffectData, EffectDataManager>.Instance.TryGetValue(skillData.EffectIDs[0], out effectData))
+                if (skillData != null && CynoFen.StaticBase<int, EffectData, EffectDataManager>.Instance.TryGetValue(skillData.EffectIDs[0], out effectData))
                 {
                     AddParticleSpawnerCache(effectData.LoopSpawner);
                 }
@@ -1225,9 +1225,10 @@ public class GameObjectHolder
 
 #region Stage Random
     /// <summary>
-    /// Resets the three lists. Each buff entry creates a drop template and a loop template, but
-    /// only when the pool is new, so the list positions match StageRandomBuffList only while every
-    /// entry's effect names are distinct. The shuffled index list is built last.
+    /// Resets the three lists. Each buff entry creates a drop template and a loop template, and
+    /// only a new name gets a pool. An entry whose two pools both exist (a repeated entry) adds
+    /// nothing; one with a single existing pool keeps an inactive template for it, so the two lists
+    /// pair by index. The shuffled index list is built last.
     /// </summary>
     public void InitializeStageRandomBuff()
     {
@@ -1239,6 +1240,10 @@ public class GameObjectHolder
         {
             GameObject obj = null;
             StageRandomBuffData tStageRandomBuffData = MatchData.Instance.StageRandomBuffList[i];
+            if (ObjectPool.HasPools(tStageRandomBuffData.DropEffects) && ObjectPool.HasPools(tStageRandomBuffData.LoopEffects))
+            {
+                continue;
+            }
             //掉落的特效
             if (!ObjectPool.HasPools(tStageRandomBuffData.DropEffects))
             {
@@ -1252,12 +1257,27 @@ public class GameObjectHolder
                 ObjectPool.CreatePools(tStageRandomBuffData.DropEffects, obj, 1);
                 StageDropBuffs.Add(tStageRandomDropBuff);
             }
+            else
+            {
+                obj = SkillService.CreateEffectPrefab(tStageRandomBuffData.DropEffects);
+                obj.SetActive(false);
+                StageRandomDropBuffObject tStageRandomDropBuff = obj.AddComponent<StageRandomDropBuffObject>();
+                tStageRandomDropBuff.SetSkillID(tStageRandomBuffData.SkillID);
+                tStageRandomDropBuff.SetDuration(tStageRandomBuffData.Duration);
+                StageDropBuffs.Add(tStageRandomDropBuff);
+            }
             //吸收者的特效
             if (!ObjectPool.HasPools(tStageRandomBuffData.LoopEffects))
             {
                 ObjectPool.CreateEmptyPools(tStageRandomBuffData.LoopEffects, 1);                
                 obj = SkillService.CreateEffectPrefab(tStageRandomBuffData.LoopEffects);
                 ObjectPool.CreatePools(tStageRandomBuffData.LoopEffects, obj, 1);
+                StageLoopBuffs.Add(obj);
+            }
+            else
+            {
+                obj = SkillService.CreateEffectPrefab(tStageRandomBuffData.LoopEffects);
+                obj.SetActive(false);
                 StageLoopBuffs.Add(obj);
             }           
         }
