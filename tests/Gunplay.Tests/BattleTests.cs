@@ -40,6 +40,7 @@ namespace Gunplay.Tests
             Assert.Contains("Initialize camp: 0, owner id: 2", log);
             Assert.Contains("Initialize camp: 1, owner id: 5", log);
             Assert.Contains("MissionStartUI/ConditionText: Mission: Defeat the enemies", log);
+            Assert.DoesNotContain("[screen] MissionCompleteUI", log);
             Assert.Contains("[screen] GameHUD shown", log);
             Assert.Contains("TargetScheduleText: <color=#ff0000>0</color>/3", log);
             Assert.Contains("[look] Partner Camp0_Id2", log);

@@ -207,6 +207,7 @@ namespace Gunplay.Game
                 case GameMode.ACCUMULATED_SCORE:
                     UpdateAction -= Update_AccumulatedScore;
                     MonoBehaviorSingleton<TimerManager>.Instance.RemoveHeartbeat(OccpuyTickTimer_AccumulatedScore);
+                    OccpuyTickTimer_AccumulatedScore = null;
                     break;
                 case GameMode.GUISE_LEADER:
                 case GameMode.FIND_TREASURE:
@@ -240,7 +241,7 @@ namespace Gunplay.Game
             UI.MissionStartUI tempMissionStartUI = UIManager.GetUI("GamePlay/MissionStartUI", UIManager.CanvasTarget.MAIN) as UI.MissionStartUI;
             tempMissionStartUI.InitUI(tempContent);
 
-            UIManager.ShowUI("GamePlay/MissionCompleteUI");
+            UIManager.ShowUI("GamePlay/MissionStartUI");
             tempMissionStartUI.OnPerformanceEnd = () =>
             {
                 UIManager.HideUI("GamePlay/MissionStartUI");
