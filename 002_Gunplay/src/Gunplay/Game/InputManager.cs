@@ -35,7 +35,7 @@ namespace Gunplay.Game
 
         private static KeyCode[,] keyCode 
             = { { KeyCode.Alpha1, KeyCode.Alpha5, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha6, KeyCode.Alpha9 },
-                { KeyCode.Alpha2, KeyCode.Alpha6, KeyCode.Alpha7, KeyCode.Alpha8, KeyCode.Alpha7, KeyCode.Alpha0 } };
+                { KeyCode.Alpha2, KeyCode.Minus, KeyCode.Alpha7, KeyCode.Alpha8, KeyCode.Equals, KeyCode.Alpha0 } };
 
         private List<GamePlayerController> ControllerList = new List<GamePlayerController>();
 
@@ -107,12 +107,12 @@ namespace Gunplay.Game
                     pIndex = i - 1;
                     MultiplayGame.ControllerSetting l_layerControllerSetting; l_layerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pIndex);
                     GamePlayerController pGamePlayerController = ControllerList[pIndex];
-                    pGamePlayerController.FireCDButton.SetPressListener(l_layerControllerSetting.ControllerUI.FireListener, keyCode[pIndex, 0]);
-                    pGamePlayerController.StakingButton.SetClickListener(l_layerControllerSetting.ControllerUI.StakingListener, keyCode[pIndex, 1]);
-                    pGamePlayerController.SkillButtons[0].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[0], keyCode[pIndex, 2]);
-                    pGamePlayerController.SkillButtons[1].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[1], keyCode[pIndex, 3]);
-                    pGamePlayerController.PreviousButton.SetKeyboardCode(keyCode[pIndex, 4]);
-                    pGamePlayerController.NextButton.SetKeyboardCode(keyCode[pIndex, 5]);
+                    pGamePlayerController.FireCDButton.SetPressListener(l_layerControllerSetting.ControllerUI.FireListener, GetKeyCode(pIndex, 0));
+                    pGamePlayerController.StakingButton.SetClickListener(l_layerControllerSetting.ControllerUI.StakingListener, GetKeyCode(pIndex, 1));
+                    pGamePlayerController.SkillButtons[0].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[0], GetKeyCode(pIndex, 2));
+                    pGamePlayerController.SkillButtons[1].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[1], GetKeyCode(pIndex, 3));
+                    pGamePlayerController.PreviousButton.SetKeyboardCode(GetKeyCode(pIndex, 4));
+                    pGamePlayerController.NextButton.SetKeyboardCode(GetKeyCode(pIndex, 5));
                 }
 
                 pController.SettingButton.SetClickListener(gameHUD.SettingListener, KeyCode.Escape);
@@ -160,6 +160,11 @@ namespace Gunplay.Game
 
         #region Private Methods
         
+        private static KeyCode GetKeyCode(int pPlayerIndex, int pActionIndex)
+        {
+            return pPlayerIndex < keyCode.GetLength(0) ? keyCode[pPlayerIndex, pActionIndex] : KeyCode.None;
+        }
+
         private int GetControllerIndex(byte pPlayerId)
         {
             PlayerGroupType l_playerGroup = TrueSyncHolder.Instance.GetPlayerGroup(pPlayerId);
