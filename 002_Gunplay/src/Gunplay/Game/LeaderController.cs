@@ -79,7 +79,7 @@ namespace Gunplay.Game
                 if ((BasedStateController as LeaderStateController).SayType == true)
                 {
                     Animator animator = gameObject.GetComponentInChildren<Animator>();
-                    if (animator != null && (BasedStateController as LeaderStateController).PlayAnimationType == true || InRoom == true)
+                    if (animator != null && ((BasedStateController as LeaderStateController).PlayAnimationType == true || InRoom == true))
                     {
                         SetEmotion(Emotion.NORMAL);
                         animator.SetBool("Run", false);
