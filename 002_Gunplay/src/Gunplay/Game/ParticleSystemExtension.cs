@@ -57,6 +57,7 @@ namespace Gunplay.Game
             }
             else
             {
+                LifeTime = 0;
                 for (int numPs = 0; numPs < ParticleSystems.Length; ++numPs)
                 {
                     if (ParticleSystems[numPs].main.loop == false)
