@@ -45,6 +45,7 @@ namespace Gunplay.Game
 
 		public void DoFinalization()
 		{
+            CurrentFocusEnemy = null;
             OwnerUnit = null;
 		}
 
