@@ -264,11 +264,11 @@ namespace Gunplay.Game
             {
                 //在地圖表面產生低空爆破震動效果
                 SkillService.PlaySkillEffect(SkillEffectType.WallHit,
-                    owner.Id, skillData, transform.position);
+                    owner != null ? owner.Id : (byte)0, skillData, transform.position);
             }
 
             //不論爆炸範圍是否有人都可呼叫CheckAndApplyEffects，是因為它還考慮到特效產生。
-            SkillService.CheckAndApplyEffects(owner.Id, camp, null, transform.position, skillData, effectDataList);
+            SkillService.CheckAndApplyEffects(owner != null ? owner.Id : (byte)0, camp, null, transform.position, skillData, effectDataList);
 
             OnDontNeedUpdate();
         }
@@ -342,7 +342,7 @@ namespace Gunplay.Game
                 {
                     //在地圖表面產生低空爆破震動效果
                     SkillService.PlaySkillEffect(SkillEffectType.WallHit,
-                        owner.Id, skillData, transform.position);
+                        owner != null ? owner.Id : (byte)0, skillData, transform.position);
                 }
             }
             else
@@ -356,7 +356,7 @@ namespace Gunplay.Game
                 {
                     //在地圖表面產生低空爆破震動效果
                     SkillService.PlaySkillEffect(SkillEffectType.WallHit,
-                        owner.Id, skillData, transform.position);
+                        owner != null ? owner.Id : (byte)0, skillData, transform.position);
                 }
             }
             if (needClose)
