@@ -95,12 +95,12 @@ namespace Gunplay.Game
                     {
                         //Because hit point of particle should be on character's core position
                         hitTargetPos2 = hitTargetController.ChestBone.position;
-                        hitTargetCamp = hitTargetController.Camp;
                     }
                     else
                     {
                         hitTargetPos2 = hitTargetController.transform.position;
                     }
+                    hitTargetCamp = hitTargetController.Camp;
                 }
 
                 var hitETC = skillHitTarget as EscortTargetCharacter;
