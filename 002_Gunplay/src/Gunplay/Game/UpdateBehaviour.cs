@@ -37,7 +37,12 @@ namespace Gunplay.Game
 		{
 			for (int i = 0; i < this.UpdatableObjectList.Count; i++)
 			{
-				this.UpdatableObjectList[i].Update((FP)Time.deltaTime);
+				IUpdatable current = this.UpdatableObjectList[i];
+				current.Update((FP)Time.deltaTime);
+				if (i < this.UpdatableObjectList.Count && this.UpdatableObjectList[i] != current)
+				{
+					i--;
+				}
 			}
 		}
 	}
