@@ -152,7 +152,7 @@ namespace Gunplay.Game
 
         protected override void OnPlayerExitRange(CharacterInputController pPlayerController)
         {
-            EventCenter.Notify(GameEvent.LOCAL_PLAYER_EXIT_STAKING_RANGE, new BasedControllerEnterRangeEventData(this, pPlayerController));
+            EventCenter.Notify(GameEvent.LOCAL_PLAYER_EXIT_VEHICLE_RANGE, new BasedControllerEnterRangeEventData(this, pPlayerController));
         }
 
         protected override void OnAllPlayersExitRange()
@@ -161,7 +161,7 @@ namespace Gunplay.Game
             {
                 SystemManger.Remove(VIM_KEY.APPROACHING_VEHICLE);
             }
-            EventCenter.Notify(GameEvent.LOCAL_PLAYER_EXIT_STAKING_RANGE, null);
+            EventCenter.Notify(GameEvent.LOCAL_PLAYER_EXIT_VEHICLE_RANGE, null);
         }
 
         // 是否有司機
@@ -459,10 +459,12 @@ namespace Gunplay.Game
                 }
                 nextObj.GetComponent<ParticleSystemAnimation>().TimeOutCallback = () =>
                 {
+                    float prevTimeScale = Time.timeScale;
                     // 慢動作
                     Time.timeScale = 0.3f;
                     // 等 0.5 bullet time結束
                     Timer timer = new CountDownTimer(0.5f, () => {
+                        Time.timeScale = prevTimeScale;
                         Broken();
                     });
                     TimerManager.Instance.AddHeartbeat(timer);
