@@ -21,6 +21,7 @@ namespace Gunplay.UI
         private List<BattlefieldChannelItemUI> itemUIList;
         private GameObject itemUIPrefab;
         private List<MessageTime> messageTimeList;
+        private Coroutine createItemUIsCoroutine;
 
         private void Init()
         {
@@ -37,9 +38,14 @@ namespace Gunplay.UI
         public void SetUI(List<MessageTime> pList)
         {
             Init();
+            if (createItemUIsCoroutine != null)
+            {
+                StopCoroutine(createItemUIsCoroutine);
+                createItemUIsCoroutine = null;
+            }
             messageTimeList = pList;
             ClearItemUIs();
-            StartCoroutine(CreateItemUIs());
+            createItemUIsCoroutine = StartCoroutine(CreateItemUIs());
         }
 
         private void ClearItemUIs()
