@@ -217,6 +217,11 @@ namespace Gunplay.UI
 					targetController.SetEmotion(LeaderController.Emotion.NORMAL);
 				}
 			}
+			if (BasedControllerTarget != null && BasedControllerTarget is GuiseLeaderController)
+			{
+				GuiseLeaderController targetController = BasedControllerTarget as GuiseLeaderController;
+				targetController.SetEmotion(GuiseLeaderController.Emotion.NORMAL);
+			}
 			BasedControllerTarget = null;
         }
 
@@ -433,7 +438,11 @@ namespace Gunplay.UI
             reloadTextUIObject.transform.SetParent(HPPanelUI.transform, false);
             reloadTextUIObject.transform.localScale = Vector3.one;
             reloadTextUIObject.transform.localPosition = Vector3.zero;
-            PersistentAlignAnchor align = reloadTextUIObject.AddComponent<PersistentAlignAnchor>();
+            PersistentAlignAnchor align = reloadTextUIObject.GetComponent<PersistentAlignAnchor>();
+            if (align == null)
+            {
+                align = reloadTextUIObject.AddComponent<PersistentAlignAnchor>();
+            }
             align.SetAnchor(cic.StateController.HeadAnchor, camera);
             align.SetOffset(new Vector3(0, 6, 0));
             ReloadUI bar = reloadTextUIObject.GetComponent<ReloadUI>();
@@ -454,7 +463,11 @@ namespace Gunplay.UI
             reloadTextUIObject.transform.SetParent(HPPanelUI.transform, false);
             reloadTextUIObject.transform.localScale = Vector3.one;
             reloadTextUIObject.transform.localPosition = Vector3.zero;
-            PersistentAlignAnchor align = reloadTextUIObject.AddComponent<PersistentAlignAnchor>();
+            PersistentAlignAnchor align = reloadTextUIObject.GetComponent<PersistentAlignAnchor>();
+            if (align == null)
+            {
+                align = reloadTextUIObject.AddComponent<PersistentAlignAnchor>();
+            }
             align.SetAnchor(cic.StateController.HeadAnchor, camera);
             align.SetOffset(new Vector3(0, 6, 0));
             ReloadUI bar = reloadTextUIObject.GetComponent<ReloadUI>();

@@ -579,6 +579,11 @@ namespace Gunplay.UI
                 }
                 this.BasedControllerTarget = null;
             }
+            if ((this.BasedControllerTarget != null) && (this.BasedControllerTarget is GuiseLeaderController))
+            {
+                GuiseLeaderController controller2 = this.BasedControllerTarget as GuiseLeaderController;
+                controller2.SetEmotion(GuiseLeaderController.Emotion.NORMAL);
+            }
         }
 
         private void OnLocalPlayerExitVehicleRange(EventData pData)
