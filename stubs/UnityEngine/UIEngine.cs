@@ -160,5 +160,8 @@ namespace UnityEngine
 
         public RenderBuffer colorBuffer { get { return new RenderBuffer { texture = this }; } }
         public RenderBuffer depthBuffer { get { return new RenderBuffer { texture = this }; } }
+
+        // Nothing is rendered, so the texture holds no pixels to free.
+        public void Release() { }
     }
 }

@@ -222,6 +222,14 @@ namespace Gunplay.UI
             {
                 topInfoUI.OnBackButtonCallback -= OnBackButton;
             }
+
+            if (modelTexture != null)
+            {
+                ModelCamera.targetTexture = null;
+                modelTexture.Release();
+                Destroy(modelTexture);
+                modelTexture = null;
+            }
         }
 
         private void InitDataArrays()
@@ -687,6 +695,7 @@ namespace Gunplay.UI
 
             if (CharService.modelCacheDict.ContainsKey(_staticCharData.ModelName))
             {
+                curLoadingCharModelName = null;
                 if (charModelGobj != null)
                 {
                     charModelGobj.SetActive(false);
@@ -748,6 +757,7 @@ namespace Gunplay.UI
                 {
                     weaponModelGobj.SetActive(false);
                 }
+                curLoadingWeaponModelName = null;
                 weaponModelGobj = CharService.modelCacheDict[_staticWeaponData.ModelName];
                 weaponModelGobj.SetActive(true);
                 InitWeaponModel(_staticWeaponData);
@@ -1032,7 +1042,10 @@ namespace Gunplay.UI
                             EvtaRio.Library.AudioController.Instance.PlaySound(SoundType.armory_equip_02.ToString());
                             break;
                     }
-                    simpleIconList[_beforeIndex].SetUIType(SimpleIconUI.UIType.Normal);
+                    if (simpleIconList[_beforeIndex].CurUIType == SimpleIconUI.UIType.IsUsing)
+                    {
+                        simpleIconList[_beforeIndex].SetUIType(SimpleIconUI.UIType.Normal);
+                    }
 
                     usingWeaponID = MainData.Instance.GetCurWeaponID(curTeamMemberDataID);
                     usingEquipID = MainData.Instance.GetCurEquipID(curTeamMemberDataID);
