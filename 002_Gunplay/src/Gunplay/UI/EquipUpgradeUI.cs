@@ -363,6 +363,7 @@ namespace Gunplay.UI
                 {
                     MaterialData materialData = MaterialDataManager.Instance.Find(kvp.Key);
                     BottomTextIconUI bottomText_Icon_UI = bottomTextIconUIList[index];
+                    bottomText_Icon_UI.gameObject.SetActive(true);
                     UIService.LoadMaterialIcon(bottomText_Icon_UI.IconImage, materialData.Icon);
                     bottomText_Icon_UI.SetIndex(index);
                     bottomText_Icon_UI.SetID(materialData.ID);
@@ -381,6 +382,11 @@ namespace Gunplay.UI
                     bottomText_Icon_UI.SetBottomText(bottomText);
 
                     index++;
+                }
+
+                for (int i = index; i < bottomTextIconUIList.Count; i++)
+                {
+                    bottomTextIconUIList[i].gameObject.SetActive(false);
                 }
 
                 UIService.LoadResourceIcon(CurrencyImage, ResourceType.Coin);
@@ -488,6 +494,10 @@ namespace Gunplay.UI
                         {
                             UpdateGoodsInfo();
                         };
+                    }
+                    else
+                    {
+                        UpdateGoodsInfo();
                     }
                 });
             }
