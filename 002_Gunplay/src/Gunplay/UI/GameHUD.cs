@@ -69,6 +69,7 @@ namespace Gunplay.UI
         private int TIME_CHAMGE_VIM = 91194;
         private int MaxAmmoNumber;
         private int _nowAmmoNumber;
+        private bool _turretWinScheduled;
         private Dictionary<BaseMinMaxValue, SliderAnimation> HPBarContainer = new Dictionary<BaseMinMaxValue, SliderAnimation>();
         private Dictionary<WeaponPhysicalSimulator, SliderAnimation> AutoReloadBarContainer = new Dictionary<WeaponPhysicalSimulator, SliderAnimation>();
         private Dictionary<WeaponPhysicalSimulator, ReloadUI> ReloadBarContainer = new Dictionary<WeaponPhysicalSimulator, ReloadUI>();
@@ -964,8 +965,9 @@ namespace Gunplay.UI
                 {
                     TargetScheduleText.text = string.Format(LocalizationManager.Instance.GetLocalizedString(90815), EnemyGroupObject.CurKillAmount, EnemyGroupObject.MaxSpawnAmount);
                 }
-                if (EnemyGroupObject.CurKillAmount >= EnemyGroupObject.MaxSpawnAmount)
+                if (EnemyGroupObject.CurKillAmount >= EnemyGroupObject.MaxSpawnAmount && !_turretWinScheduled)
                 {
+                    _turretWinScheduled = true;
                     Time.timeScale = 0.1f;
                     base.Invoke("ShowWinView", 0.3f);
                 }
