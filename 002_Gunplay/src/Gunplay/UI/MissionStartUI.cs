@@ -96,6 +96,7 @@ namespace Gunplay.UI
 		{
 			AudioController.Instance.PlayDefaultClick ();
 			UIAnimator.Play ("MissionStart_outUI");
+			UIAnimator.Update (0f);
 			animLength = UIAnimator.GetCurrentAnimatorStateInfo(0).length;
 			closeType = true;
 		}
