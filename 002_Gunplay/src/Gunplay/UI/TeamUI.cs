@@ -484,6 +484,7 @@ namespace Gunplay.UI
             }
             if (CharService.modelCacheDict.ContainsKey(staticCharData.ModelName))
             {
+                curLoadingCharModelName = null;
                 if (charModelGobj != null)
                 {
                     charModelGobj.SetActive(false);
@@ -539,6 +540,7 @@ namespace Gunplay.UI
             }
             if (CharService.modelCacheDict.ContainsKey(staticWeaponData.ModelName))
             {
+                curLoadingWeaponModelName = null;
                 if (weaponModelGobj != null)
                 {
                     weaponModelGobj.SetActive(false);
