@@ -208,7 +208,7 @@ namespace Gunplay.UI
             isMoveAnimationPlaying = true;
             Move(fromBattlefieldID, toBattlefieldID, () =>
             {
-                MainData.Instance.SetCurrentLocation(pBattlefieldID);
+                ChangeBattlefield(pBattlefieldID);
                 EnterBattlefield(pBattlefieldID);
                 isMoveAnimationPlaying = false;
             });
