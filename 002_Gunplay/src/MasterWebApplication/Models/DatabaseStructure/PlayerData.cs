@@ -84,6 +84,10 @@ namespace MasterWebApplication.Models.DatabaseStructure
 
         public void Earn(byte pCurrencyCode, int pAmount, int pMaximum)
         {
+            if (!Currencies.ContainsKey(pCurrencyCode))
+            {
+                Currencies.Add(pCurrencyCode, 0);
+            }
             int tValue = Clamper.AddClamp(Currencies[pCurrencyCode], pAmount, pMaximum);
             Currencies[pCurrencyCode] = tValue;
         }
