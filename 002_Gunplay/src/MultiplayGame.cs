@@ -38,7 +38,7 @@ public class MultiplayGame : MonoBehaviorSingleton<MultiplayGame>{
     private bool Initialize = false;
     private ControllerSetting[] Controllers;
 
-    private Vector2 CanvasScaler = new Vector2(Screen.width / 1280f, Screen.height / 720f);
+    private Vector2 CanvasScaler;
     #endregion
 
     public static Vector3 UIOffset4P_720P(int controllerIndex){
