@@ -506,7 +506,7 @@ public class NoSyncManager : MonoBehaviour, ITrueSyncManager
     private void AddCharacterController(GameObject gobj)
     {
         var c = gobj.GetComponent<CharacterInputController>();
-        allCharactersDict.Add(NextPlayerID, c);
+        allCharactersDict.Add(c.owner.Id, c);
     }
 
     public void AddCharacterAtferInitStaticData(CharacterInputController cic)
