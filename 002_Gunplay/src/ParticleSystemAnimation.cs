@@ -36,6 +36,7 @@ public class ParticleSystemAnimation : MonoBehaviour
         
         if (!Particle.isPlaying)
         {
+            nowTime = 0;
             GameObjectHolder.Instance.ObjectPool.ReturnObjectToPool(gameObject);
         }
     }
