@@ -54,6 +54,7 @@ public class PassiveTrigger : MonoBehaviour
         Touched = false;
         type = Type.Switch;
         Switch = bSwitch;
+        Time = 0f;
     }
 
     public void Touch()
@@ -68,6 +69,7 @@ public class PassiveTrigger : MonoBehaviour
                 CountdownTime = Time;
                 break;
             case Type.Switch:
+                CountdownTime = Time;
                 break;
         }
     }
@@ -87,7 +89,11 @@ public class PassiveTrigger : MonoBehaviour
                 }
                 break;
             case Type.Switch:
-                HasTrigger = true;
+                CountdownTime -= UnityEngine.Time.deltaTime;
+                if (CountdownTime <= 0f)
+                {
+                    HasTrigger = true;
+                }
                 break;
         }
 
