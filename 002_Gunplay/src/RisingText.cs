@@ -83,9 +83,9 @@ public class RisingText : Text
             }
 
             var originLocalizedFont = this.GetComponent<LocalizedFont>();
-            if (originLocalizedFont != null)
+            var rtlLocalizedFont = rtlText.GetComponent<LocalizedFont>();
+            if (originLocalizedFont != null && rtlLocalizedFont != null && defaultEnableDict.ContainsKey(rtlLocalizedFont))
             {
-                var rtlLocalizedFont = rtlText.GetComponent<LocalizedFont>();
                 originLocalizedFont.enabled = defaultEnableDict[rtlLocalizedFont];
                 rtlLocalizedFont.enabled = false;
             }
