@@ -9,6 +9,9 @@ public class ScrollRectExtended : MonoBehaviour
     public void OnDrag2(PointerEventData eventData)
     {
         ScrollRect.OnDrag(eventData);
-        ScrollRect.verticalNormalizedPosition -= eventData.delta.y;
+        RectTransform view = ScrollRect.viewport != null ? ScrollRect.viewport : (RectTransform)ScrollRect.transform;
+        float scrollable = ScrollRect.content.rect.height - view.rect.height;
+        if (scrollable > 0f)
+            ScrollRect.verticalNormalizedPosition -= eventData.delta.y / scrollable;
     }
 }

@@ -186,6 +186,8 @@ namespace UnityEngine.UI
             set { contentValue = value; }
         }
 
+        public RectTransform viewport { get; set; }
+
         // 1 is the top, 0 the bottom; kept within the scroll range, as a clamped scroll view settles.
         public float verticalNormalizedPosition { get { return vertical; } set { vertical = Mathf.Clamp01(value); } }
 
