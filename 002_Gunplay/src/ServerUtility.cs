@@ -21,7 +21,11 @@ public class ServerUtility
             // Server業務主程式會傳回一個string Array，array的第一項就是Server的Define Symbol
             string[] fileData = JsonConvert.DeserializeObject<string[]>(pResponseFile.Text);
             string serverDefineSymbol = fileData[0];
-            string localDefineSymbols = serverDefineSymbol;
+#if DEVELOPMENT
+            string localDefineSymbols = DEVELOPMENT_SYMBOL;
+#else
+            string localDefineSymbols = string.Empty;
+#endif
             string clientDefineSymbol = GetSymbolOrNotSymbol(localDefineSymbols, DEVELOPMENT_SYMBOL);
             string msg = string.Empty;
 
