@@ -144,11 +144,13 @@ public class StageService
     }
 
     private static int lastStageID = -1;
+    private static WarData lastWarData;
     public static int GetLastStageID()
     {
-        if (lastStageID == -1)
+        WarData warData = WarDataManager.Instance.Find(BattleData.Instance.CurActivityID);
+        if (lastStageID == -1 || !object.ReferenceEquals(warData, lastWarData))
         {
-            WarData warData = WarDataManager.Instance.Find(BattleData.Instance.CurActivityID);
+            lastWarData = warData;
             BattlefieldData battlefieldData = BattlefieldDataManager.Instance.Find(warData.Battlefields[warData.Battlefields.Length - 1]);
             StageData stageData = StageDataManager.Instance.Find(battlefieldData.Camp0AttackStages[battlefieldData.Camp0AttackStages.Length - 1]);
             lastStageID = stageData.ID;
