@@ -130,7 +130,7 @@ public class SystemTimer {
 	/// </summary>
 	public float GetTime() {
 		if (playing == false) {
-			return pauseTime - skipTime;
+			return (pauseTime - skipTime) * speed;
 		}
 		return (Time.realtimeSinceStartup - skipTime) * speed;
 	}
