@@ -15,8 +15,11 @@ public class TestRigidBody : MonoBehaviour
         var ver = Input.GetAxis("Vertical");
 
         this.m_Move = ver * Vector3.forward + hor * Vector3.right;
+    }
 
-        this.Rigidbody.velocity = this.m_Move;
+    private void FixedUpdate()
+    {
+        this.Rigidbody.velocity = new Vector3(this.m_Move.x, this.Rigidbody.velocity.y, this.m_Move.z);
     }
     #endregion
 }
