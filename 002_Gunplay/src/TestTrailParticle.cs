@@ -48,7 +48,6 @@ public class TestTrailParticle : MonoBehaviour
             ResetParticle();
             FlightDirection = new Vector3(-1, 0, -1);
             SetParticleRotation();
-            Debug.LogWarning("TrailParticle should look strange when play");
         }
     }
 
@@ -68,7 +67,7 @@ public class TestTrailParticle : MonoBehaviour
 
     private float GetAngle(Vector3 pDirection)
     {
-        float angle = Vector3.Angle(pDirection, Vector3.left);
+        float angle = Vector3.SignedAngle(Vector3.left, pDirection, Vector3.up);
         return angle;
     }
 }
