@@ -52,6 +52,7 @@ public class TestTrailRender : MonoBehaviour
 
     private void ResetTrail()
     {
+        if (TrailRenderer != null) Destroy(TrailRenderer.gameObject);
         var trailOBJ = Instantiate(TrailRendererPrefab);
         TrailRenderer = trailOBJ.GetComponent<TrailRenderer>();
         TrailRenderer.transform.position = Vector3.zero;
