@@ -16,13 +16,13 @@ namespace TrueSync {
 			public override int Compare(TSCollider x, TSCollider y) {
 				// Equal names compare as 0, which leaves the order of same-named objects to the
 				// sort itself.
-				return x.gameObject.name.CompareTo(y.gameObject.name);
+				return string.CompareOrdinal(x.gameObject.name, y.gameObject.name);
 			}
 		}
 		
 		public class TSBody2DComparer : Comparer<TSCollider2D> {
 			public override int Compare(TSCollider2D x, TSCollider2D y) {
-				return x.gameObject.name.CompareTo(y.gameObject.name);
+				return string.CompareOrdinal(x.gameObject.name, y.gameObject.name);
 			}
 		}
 	}
