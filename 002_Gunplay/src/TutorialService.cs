@@ -11,6 +11,7 @@ public class TutorialService
     
     private static System.Action onStageTutorialEndCallback;
     private static System.Action onAutoTriggerEndCallback;
+    private static bool isStageTutorialShowing;
 
     public static bool LoadTutorialPassState(string pTutorialID)
     {
@@ -46,6 +47,7 @@ public class TutorialService
 
         if (newTutorial)
         {
+            isStageTutorialShowing = true;
             UIManager.HideUI("Common/DialogUI");
             GameHUD gameHUD = UIManager.GetUI("GameHUD") as GameHUD;
             UIManager.ShowUI(gameHUD);
@@ -64,6 +66,7 @@ public class TutorialService
 
     private static void OnStageTutorialEnd()
     {
+        isStageTutorialShowing = false;
         SaveTutorialPassState(tutorialID);
 
         UIManager.HideUI("GameHUD");
@@ -92,6 +95,14 @@ public class TutorialService
 
     public static void ShowAutoTriggerTutorial(string pAutoTriggerID, BaseUI pTargetUI, System.Action pOnAutoTriggerEndCallback)
     {
+        if (isStageTutorialShowing)
+        {
+            if (pOnAutoTriggerEndCallback != null)
+            {
+                pOnAutoTriggerEndCallback();
+            }
+            return;
+        }
         onAutoTriggerEndCallback = pOnAutoTriggerEndCallback;
         tutorialID = pAutoTriggerID;
         bool hasLoadState = LoadTutorialPassState(tutorialID);
