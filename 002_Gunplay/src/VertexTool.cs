@@ -14,9 +14,9 @@ public class VertexTool
     private static void VertexCount(ref int total, Transform trans)
     {
         MeshFilter mf = trans.GetComponent<MeshFilter>();
-        if (mf != null)
+        if (mf != null && mf.sharedMesh != null)
         {
-            total += mf.mesh.vertexCount;
+            total += mf.sharedMesh.vertexCount;
         }
         SkinnedMeshRenderer smr = trans.GetComponent<SkinnedMeshRenderer>();
         if (smr != null)
