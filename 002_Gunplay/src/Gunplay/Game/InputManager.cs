@@ -64,14 +64,14 @@ namespace Gunplay.Game
                 for (int i = 1; i <= MatchData.Instance.PlayerCount; i++)
                 {
                     pIndex = i - 1;
-                    MultiplayGame.ControllerSetting l_layerControllerSetting; l_layerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pIndex);
+                    MultiplayGame.ControllerSetting l_playerControllerSetting; l_playerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pIndex);
                     GamePlayerController pGamePlayerController = new GamePlayerController();
-                    pGamePlayerController.FireCDButton = BaseButton.CreateButton<EntityCDButton>(l_layerControllerSetting.ControllerUI.FireListener.gameObject, KeyCode.JoystickButton0, pIndex);
-                    pGamePlayerController.StakingButton = BaseButton.CreateButton<EntityButton>(l_layerControllerSetting.ControllerUI.StakingListener.gameObject, KeyCode.JoystickButton1, pIndex);
-                    pGamePlayerController.SkillButtons[0] = BaseButton.CreateButton<EntityButton>(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[0].gameObject, KeyCode.JoystickButton2, pIndex);
-                    pGamePlayerController.SkillButtons[1] = BaseButton.CreateButton<EntityButton>(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[1].gameObject, KeyCode.JoystickButton3, pIndex);
-                    pGamePlayerController.PreviousButton = BaseButton.CreateButton<EntityButton>(l_layerControllerSetting.ControllerUI.PlayerMessageGroup.gameObject, KeyCode.JoystickButton4, pIndex);
-                    pGamePlayerController.NextButton = BaseButton.CreateButton<EntityButton>(l_layerControllerSetting.ControllerUI.PlayerMessageGroup.gameObject, KeyCode.JoystickButton5, pIndex);
+                    pGamePlayerController.FireCDButton = BaseButton.CreateButton<EntityCDButton>(l_playerControllerSetting.ControllerUI.FireListener.gameObject, KeyCode.JoystickButton0, pIndex);
+                    pGamePlayerController.StakingButton = BaseButton.CreateButton<EntityButton>(l_playerControllerSetting.ControllerUI.StakingListener.gameObject, KeyCode.JoystickButton1, pIndex);
+                    pGamePlayerController.SkillButtons[0] = BaseButton.CreateButton<EntityButton>(l_playerControllerSetting.ControllerUI.UseSkillListenerArray[0].gameObject, KeyCode.JoystickButton2, pIndex);
+                    pGamePlayerController.SkillButtons[1] = BaseButton.CreateButton<EntityButton>(l_playerControllerSetting.ControllerUI.UseSkillListenerArray[1].gameObject, KeyCode.JoystickButton3, pIndex);
+                    pGamePlayerController.PreviousButton = BaseButton.CreateButton<EntityButton>(l_playerControllerSetting.ControllerUI.PlayerMessageGroup.gameObject, KeyCode.JoystickButton4, pIndex);
+                    pGamePlayerController.NextButton = BaseButton.CreateButton<EntityButton>(l_playerControllerSetting.ControllerUI.PlayerMessageGroup.gameObject, KeyCode.JoystickButton5, pIndex);
                     ControllerList.Add(pGamePlayerController);
                 }
             }
@@ -105,12 +105,12 @@ namespace Gunplay.Game
                 for (int i = 1; i <= MatchData.Instance.PlayerCount; i++)
                 {
                     pIndex = i - 1;
-                    MultiplayGame.ControllerSetting l_layerControllerSetting; l_layerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pIndex);
+                    MultiplayGame.ControllerSetting l_playerControllerSetting; l_playerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pIndex);
                     GamePlayerController pGamePlayerController = ControllerList[pIndex];
-                    pGamePlayerController.FireCDButton.SetPressListener(l_layerControllerSetting.ControllerUI.FireListener, GetKeyCode(pIndex, 0));
-                    pGamePlayerController.StakingButton.SetClickListener(l_layerControllerSetting.ControllerUI.StakingListener, GetKeyCode(pIndex, 1));
-                    pGamePlayerController.SkillButtons[0].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[0], GetKeyCode(pIndex, 2));
-                    pGamePlayerController.SkillButtons[1].SetClickListener(l_layerControllerSetting.ControllerUI.UseSkillListenerArray[1], GetKeyCode(pIndex, 3));
+                    pGamePlayerController.FireCDButton.SetPressListener(l_playerControllerSetting.ControllerUI.FireListener, GetKeyCode(pIndex, 0));
+                    pGamePlayerController.StakingButton.SetClickListener(l_playerControllerSetting.ControllerUI.StakingListener, GetKeyCode(pIndex, 1));
+                    pGamePlayerController.SkillButtons[0].SetClickListener(l_playerControllerSetting.ControllerUI.UseSkillListenerArray[0], GetKeyCode(pIndex, 2));
+                    pGamePlayerController.SkillButtons[1].SetClickListener(l_playerControllerSetting.ControllerUI.UseSkillListenerArray[1], GetKeyCode(pIndex, 3));
                     pGamePlayerController.PreviousButton.SetKeyboardCode(GetKeyCode(pIndex, 4));
                     pGamePlayerController.NextButton.SetKeyboardCode(GetKeyCode(pIndex, 5));
                 }
@@ -223,7 +223,7 @@ namespace Gunplay.Game
             {
                 if (null != pInputController)
                 {
-                    MultiplayGame.ControllerSetting l_layerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pInputController.ControllerIndex);
+                    MultiplayGame.ControllerSetting l_playerControllerSetting = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllers(pInputController.ControllerIndex);
                     GamePlayerController pGamePlayerController = GetPlayerController(pInputController.owner.Id);
                     for (int i = 0; i < pInputController.IsUsingSkillList.Count; ++i)
                     {
@@ -232,7 +232,7 @@ namespace Gunplay.Game
                         {
                             if (!pInputController.CharSimulator.SkillIsReady(i))
                             {
-                                l_layerControllerSetting.ControllerUI.UseSkillListenerArray[i].ResetFlags();
+                                l_playerControllerSetting.ControllerUI.UseSkillListenerArray[i].ResetFlags();
                             }
                             else
                             {
@@ -297,8 +297,8 @@ namespace Gunplay.Game
             {
                 if (MatchData.Instance.AreMultiPlayer)
                 {
-                    CharacterInformationGroup l_layerInformation; l_layerInformation = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllerGroup(pCurrentController.ControllerIndex);
-                    l_layerInformation.SelectCharacter(pPreviousCharacterId);
+                    CharacterInformationGroup l_playerInformation; l_playerInformation = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllerGroup(pCurrentController.ControllerIndex);
+                    l_playerInformation.SelectCharacter(pPreviousCharacterId);
                 }
                 else
                 {
@@ -314,8 +314,8 @@ namespace Gunplay.Game
             {
                 if (MatchData.Instance.AreMultiPlayer)
                 {
-                    CharacterInformationGroup l_layerInformation; l_layerInformation = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllerGroup(pCurrentController.ControllerIndex);
-                    l_layerInformation.SelectCharacter(pNextCharacterId);
+                    CharacterInformationGroup l_playerInformation; l_playerInformation = MonoBehaviorSingleton<MultiplayGame>.Instance.GetControllerGroup(pCurrentController.ControllerIndex);
+                    l_playerInformation.SelectCharacter(pNextCharacterId);
                 }
                 else
                 {
