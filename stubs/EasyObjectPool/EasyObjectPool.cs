@@ -15,7 +15,7 @@ namespace MarchingBytes
         }
 
         // How a copy is made. The host may point it at the battle's SyncedInstantiate, so that pooled
-        // projectiles get OnSyncedUpdate like their templates (notes/battle.md 2.2).
+        // projectiles get OnSyncedUpdate like their templates.
         public static System.Func<GameObject, GameObject> Copy = pTemplate => Instantiate(pTemplate);
 
         readonly Dictionary<string, Pool> pools = new Dictionary<string, Pool>();
