@@ -158,12 +158,12 @@ namespace Gunplay.UI
             // curStageIDArray because both were filled in the same loop.
             int index = stageItemList.IndexOf(pStageItem);
             int id = curStageIDArray[index];
-            // The battlefield ID is always passed on as an empty string.
-            string battlefieldID = string.Empty;
+            // A stage of the attack list has no camp task, so its camp task ID is passed on empty.
+            string campTaskID = string.Empty;
 
             if (OnStageItemCallback != null)
             {
-                OnStageItemCallback(id, battlefieldID);
+                OnStageItemCallback(id, campTaskID);
             }
         }
 
