@@ -596,20 +596,20 @@ public class GameObjectHolder
             BasedController controller = obj.GetComponent<BasedController>();
             controller.SetCamp((byte)i);
 
-            GameObject obj1 = null;
+            GameObject model = null;
             switch (MatchData.Instance.GetStageGameMode())
             {
                 case GameMode.HIJACKED_LEADERS:
-                    obj1 = CampConfiguration.GetLeaderModel(i,0);
+                    model = CampConfiguration.GetLeaderModel(i,0);
                     break;
                 default:
                     break;
             }
 
-            if (null != obj1)
+            if (null != model)
             {
-                controller.Spawn(i, obj1);
-                GameObject.Destroy(obj1);
+                controller.Spawn(i, model);
+                GameObject.Destroy(model);
             }
             else
             {
@@ -623,7 +623,7 @@ public class GameObjectHolder
      /// <summary>
      /// Overload for banners. Every controller gets camp 9. In KING_OF_THE_HILL and
      /// ACCUMULATED_SCORE the authored banner itself is passed to Spawn. The controller then copies
-     /// the banner's position, scale and local rotation, and obj1 is destroyed at the end of each
+     /// the banner's position, scale and local rotation, and model is destroyed at the end of each
      /// iteration.
      /// </summary>
      private BasedController[] SpawnBasedControllers(Transform pRoot, string path, List<GameObject> listBanners)
@@ -639,23 +639,23 @@ public class GameObjectHolder
             BasedController controller = obj.GetComponent<BasedController>();
             controller.SetCamp((byte)9);
 
-            GameObject obj1 = null;
+            GameObject model = null;
             switch (MatchData.Instance.GetStageGameMode())
             {
                 case GameMode.HIJACKED_LEADERS:
-                    obj1 = CampConfiguration.GetLeaderModel(i,0);
+                    model = CampConfiguration.GetLeaderModel(i,0);
                     break;
                 case GameMode.KING_OF_THE_HILL:
                 case GameMode.ACCUMULATED_SCORE:
-                    obj1 = listBanners[i];
+                    model = listBanners[i];
                     break;
                 default:
                     break;
             }
 
-            if (null != obj1)
+            if (null != model)
             {
-                controller.Spawn(i, obj1);
+                controller.Spawn(i, model);
             }
             else
             {
@@ -666,7 +666,7 @@ public class GameObjectHolder
             controller.gameObject.transform.localRotation = listBanners[i].transform.localRotation;
 
             controllers[i] = controller;
-            GameObject.Destroy(obj1);
+            GameObject.Destroy(model);
         }
         return controllers;
     }

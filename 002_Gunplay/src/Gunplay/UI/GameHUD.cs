@@ -102,14 +102,14 @@ namespace Gunplay.UI
             }
             else
             {
-                GameObject obj1 = Instantiate<GameObject>(BannerScore);
-                obj1.transform.SetParent(ReloadUIGroup);
-                Text text = obj1.GetComponentInChildren<RisingText>();
+                GameObject bannerScoreObject = Instantiate<GameObject>(BannerScore);
+                bannerScoreObject.transform.SetParent(ReloadUIGroup);
+                Text text = bannerScoreObject.GetComponentInChildren<RisingText>();
                 text.text = string.Format("+{0}", Score);
-                RectTransform rt = obj1.GetComponent<RectTransform>();
+                RectTransform rt = bannerScoreObject.GetComponent<RectTransform>();
                 rt.localPosition = new Vector3(0f, 0f, 0f);
                 rt.localScale = new Vector3(1f, 1f, 1f);
-                obj1.GetComponent<PersistentAlignAnchor>().SetAnchor(anchor, null, false);
+                bannerScoreObject.GetComponent<PersistentAlignAnchor>().SetAnchor(anchor, null, false);
             }
         }
 
@@ -119,52 +119,52 @@ namespace Gunplay.UI
             {
                 return MonoBehaviorSingleton<MultiplayGame>.Instance.AddSayTargetObject(headAnchor);
             }
-            GameObject obj1 = Instantiate(Resources.Load("Prefab/UI/GamePlay/TargetIcon"), TargetIconRoot) as GameObject;
-            obj1.GetComponent<PersistentAlignAnchor>().SetAnchor(headAnchor, null, false);
-            return new List<GameObject> { obj1 };
+            GameObject targetIcon = Instantiate(Resources.Load("Prefab/UI/GamePlay/TargetIcon"), TargetIconRoot) as GameObject;
+            targetIcon.GetComponent<PersistentAlignAnchor>().SetAnchor(headAnchor, null, false);
+            return new List<GameObject> { targetIcon };
         }
 
         public GameObject AddReloadTextUI(string name)
         {
             if (!GameObjectHolder.Instance.ObjectPool.HasPools(ReloadTextUIName))
             {
-                GameObject obj1 = Instantiate(Resources.Load(ReloadTextUIName)) as GameObject;
-                GameObjectHolder.Instance.ObjectPool.CreatePools(ReloadTextUIName, obj1, false);
+                GameObject prefab = Instantiate(Resources.Load(ReloadTextUIName)) as GameObject;
+                GameObjectHolder.Instance.ObjectPool.CreatePools(ReloadTextUIName, prefab, false);
             }
-            GameObject obj2 = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadTextUIName);
-            obj2.SetActive(true);
-            obj2.name = name;
-            obj2.transform.SetParent(ReloadUIGroup, false);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
-            return obj2;
+            GameObject reloadTextUIObject = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadTextUIName);
+            reloadTextUIObject.SetActive(true);
+            reloadTextUIObject.name = name;
+            reloadTextUIObject.transform.SetParent(ReloadUIGroup, false);
+            reloadTextUIObject.transform.localScale = Vector3.one;
+            reloadTextUIObject.transform.localPosition = Vector3.zero;
+            return reloadTextUIObject;
         }
 
         public GameObject AddReloadTextUIForBanner(string name, GameplayCamp camp)
         {
             string path = (int)camp == 0 ? "Prefab/UI/GamePlay/ReloadTextUI_01" : "Prefab/UI/GamePlay/ReloadTextUI_02";
-            GameObject obj1 = Instantiate(Resources.Load(path)) as GameObject;
-            obj1.name = name;
-            obj1.transform.SetParent(ReloadUIGroup, false);
-            obj1.transform.localScale = Vector3.one;
-            obj1.transform.localPosition = Vector3.zero;
-            return obj1;
+            GameObject reloadTextUIObject = Instantiate(Resources.Load(path)) as GameObject;
+            reloadTextUIObject.name = name;
+            reloadTextUIObject.transform.SetParent(ReloadUIGroup, false);
+            reloadTextUIObject.transform.localScale = Vector3.one;
+            reloadTextUIObject.transform.localPosition = Vector3.zero;
+            return reloadTextUIObject;
         }
 
         public GameObject AddReloadTextUIForOccupy(string name)
         {
             if (!GameObjectHolder.Instance.ObjectPool.HasPools(ReloadTextUI_OccupyName))
             {
-                GameObject obj1 = Instantiate(Resources.Load(ReloadTextUI_OccupyName)) as GameObject;
-                GameObjectHolder.Instance.ObjectPool.CreatePools(ReloadTextUI_OccupyName, obj1, false);
+                GameObject prefab = Instantiate(Resources.Load(ReloadTextUI_OccupyName)) as GameObject;
+                GameObjectHolder.Instance.ObjectPool.CreatePools(ReloadTextUI_OccupyName, prefab, false);
             }
-            GameObject obj2 = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadTextUI_OccupyName);
-            obj2.SetActive(true);
-            obj2.name = name;
-            obj2.transform.SetParent(ReloadUIGroup, false);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
-            return obj2;
+            GameObject reloadTextUIObject = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadTextUI_OccupyName);
+            reloadTextUIObject.SetActive(true);
+            reloadTextUIObject.name = name;
+            reloadTextUIObject.transform.SetParent(ReloadUIGroup, false);
+            reloadTextUIObject.transform.localScale = Vector3.one;
+            reloadTextUIObject.transform.localPosition = Vector3.zero;
+            return reloadTextUIObject;
         }
 
         private void BossDeadEvent(EventData ed)
@@ -241,11 +241,11 @@ namespace Gunplay.UI
 
         private SliderAnimation CreateHPBar(GameObject pHPBarPrefab, Transform pHeadAnchor)
         {
-            GameObject obj1 = GameObjectSpawner.Spawn(pHPBarPrefab, HPBarGroup, Vector3.zero);
-            obj1.SetActive(true);
-            PersistentAlignAnchor anchor = obj1.AddComponent<PersistentAlignAnchor>();
+            GameObject hpBarObject = GameObjectSpawner.Spawn(pHPBarPrefab, HPBarGroup, Vector3.zero);
+            hpBarObject.SetActive(true);
+            PersistentAlignAnchor anchor = hpBarObject.AddComponent<PersistentAlignAnchor>();
             anchor.SetAnchor(pHeadAnchor, null, false);
-            return obj1.GetComponent<SliderAnimation>();
+            return hpBarObject.GetComponent<SliderAnimation>();
         }
 
         public void CreateReloadBar(WeaponPhysicalSimulator pWeaponData, byte pCamp, Transform pHeadAnchor)
@@ -255,16 +255,16 @@ namespace Gunplay.UI
                 GameObject prefab = Instantiate(Resources.Load(ReloadUIName)) as GameObject;
                 GameObjectHolder.Instance.ObjectPool.CreatePools(ReloadUIName, prefab, false);
             }
-            GameObject obj1 = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadUIName);
-            obj1.SetActive(false);
-            obj1.transform.SetParent(ReloadUIGroup, false);
-            obj1.transform.localScale = Vector3.one;
-            obj1.transform.localPosition = Vector3.zero;
-            obj1.name = string.Format("ReloadBar Camp{0}_{1}", pCamp, obj1.name);
-            PersistentAlignAnchor anchor = obj1.AddComponent<PersistentAlignAnchor>();
+            GameObject reloadUIObject = GameObjectHolder.Instance.ObjectPool.GetObjectFromPool(ReloadUIName);
+            reloadUIObject.SetActive(false);
+            reloadUIObject.transform.SetParent(ReloadUIGroup, false);
+            reloadUIObject.transform.localScale = Vector3.one;
+            reloadUIObject.transform.localPosition = Vector3.zero;
+            reloadUIObject.name = string.Format("ReloadBar Camp{0}_{1}", pCamp, reloadUIObject.name);
+            PersistentAlignAnchor anchor = reloadUIObject.AddComponent<PersistentAlignAnchor>();
             anchor.SetAnchor(pHeadAnchor, null, false);
             anchor.SetOffset(new Vector3(0f, 6f, 0f));
-            ReloadUI component = obj1.GetComponent<ReloadUI>();
+            ReloadUI component = reloadUIObject.GetComponent<ReloadUI>();
             this.ReloadBarContainer.Add(pWeaponData, component);
         }
 
@@ -536,8 +536,8 @@ namespace Gunplay.UI
                 }
                 if (this.BasedControllerTarget is GuiseLeaderController)
                 {
-                    GuiseLeaderController controller2 = this.BasedControllerTarget as GuiseLeaderController;
-                    controller2.SetEmotion(GuiseLeaderController.Emotion.SCARING);
+                    GuiseLeaderController guiseLeaderController = this.BasedControllerTarget as GuiseLeaderController;
+                    guiseLeaderController.SetEmotion(GuiseLeaderController.Emotion.SCARING);
                 }
             }
         }
@@ -582,8 +582,8 @@ namespace Gunplay.UI
             }
             if ((this.BasedControllerTarget != null) && (this.BasedControllerTarget is GuiseLeaderController))
             {
-                GuiseLeaderController controller2 = this.BasedControllerTarget as GuiseLeaderController;
-                controller2.SetEmotion(GuiseLeaderController.Emotion.NORMAL);
+                GuiseLeaderController guiseLeaderController = this.BasedControllerTarget as GuiseLeaderController;
+                guiseLeaderController.SetEmotion(GuiseLeaderController.Emotion.NORMAL);
             }
         }
 
