@@ -10,6 +10,13 @@ namespace EvtaRio.Library
         private bool isDownloading;
 
         /// <summary>
+        /// Set from a request's start until its download ends or disconnects. A request made
+        /// meanwhile waits in waitingLoads, since the fields below hold one download at a time.
+        /// </summary>
+        private bool isLoading;
+        private Queue<System.Action> waitingLoads = new Queue<System.Action>();
+
+        /// <summary>
         /// Size from WWWHandler, passed to the progress callback. It stays 0 when the bundle comes
         /// from Unity's cache, since no file check is made then.
         /// </summary>
@@ -37,6 +44,13 @@ namespace EvtaRio.Library
                 return;
             }
 
+            if (isLoading)
+            {
+                waitingLoads.Enqueue(() => LoadAssetBundle(pAssetBundle, pVersion, pDownloadProgress, pDisconnectCallback));
+                return;
+            }
+
+            isLoading = true;
             assetBundleName = pAssetBundle;
             assetBundleDownloadProgress = pDownloadProgress;
             assetBundleVersion = pVersion;
@@ -104,6 +118,11 @@ namespace EvtaRio.Library
 
                 NotifyDownloadProgress();
             }
+
+            if (!isLoading && waitingLoads.Count > 0)
+            {
+                waitingLoads.Dequeue()();
+            }
         }
 
         private void NotifyDownloadProgress()
@@ -134,6 +153,7 @@ namespace EvtaRio.Library
         private void ClearDownloadingFlag()
         {
             isDownloading = false;
+            isLoading = false;
         }
 
         private AssetBundle GetAssetBundle(string pPrefab)
