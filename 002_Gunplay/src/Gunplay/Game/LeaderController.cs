@@ -156,7 +156,6 @@ namespace Gunplay.Game
             Index = pIndex;
             Debug.Log("Initialize Leader: " + pIndex);
             characterObject = GameObjectSpawner.Spawn(Model, transform, Vector3.zero);
-            GameObject.Destroy(characterObject.GetComponent<LeaderStateController>());
             BasedStateController = characterObject.GetComponent<LeaderStateController>();
 
             gameObject.transform.position = Model.transform.position;
