@@ -9,9 +9,9 @@ public class ImageNS : Image
     void Awake()
     {
         if (hideForNS) {
-            enabled = true;
-        } else {
             enabled = false;
+        } else {
+            enabled = true;
         }
     }
 }
