@@ -48,6 +48,8 @@ namespace EvtaRio.Library
             else
             {
                 Debug.LogError("WWW Call Error:" + _www.error);
+                if (pDoneCallback != null)
+                    pDoneCallback(pPath, null);
             }
             _www.Dispose();
         }
