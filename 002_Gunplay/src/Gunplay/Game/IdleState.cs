@@ -545,6 +545,10 @@ namespace Gunplay.Game
                         SlowChangeToNextState(tempGameResult);
                     }
                 }
+                else
+                {
+                    SlowChangeToNextState(tempGameResult);
+                }
             }
         }
 
