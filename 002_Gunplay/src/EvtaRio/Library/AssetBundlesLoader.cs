@@ -177,8 +177,12 @@ namespace EvtaRio.Library
         {
             if (pAssetBundle == null)
             {
-                // When no bundle was found, the routine ends without calling pLoadFinished, so the
-                // caller gets no callback at all.
+                // When no bundle was found, pLoadFinished gets a null asset.
+                if (pLoadFinished != null)
+                {
+                    pLoadFinished(pPrefab, null);
+                }
+
                 yield break;
             }
 
